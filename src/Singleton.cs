@@ -3,10 +3,8 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
-using Facebook.Unity;
 
 public class Singleton : MonoBehaviour
 {

@@ -135,7 +135,7 @@ public class AngelManager : MonoBehaviour
 				O.N(trnAngelSlot.GetChild(i).GetChild(2).GetChild(0));
 				if(Singleton.Instance.savEquipRelic[i*2] != -1){
 					trnAngelSlot.GetChild(i).GetChild(1).GetChild(0).GetComponent<UI2DSprite>().sprite2D = Singleton.Instance.imgRelics[Singleton.Instance.savEquipRelic[i*2]];
-					trnAngelSlot.GetChild(i).GetChild(2).GetChild(0).GetComponent<UILabel>().text = Singleton.Instance.dbRelics[Singleton.Instance.savEquipRelic[i*2]][SetLanguage.infoLanguage];
+					trnAngelSlot.GetChild(i).GetChild(2).GetChild(0).GetComponent<UILabel>().text = (string)Singleton.Instance.dbRelics[Singleton.Instance.savEquipRelic[i*2]][SetLanguage.infoLanguage];
 				}else{
 					trnAngelSlot.GetChild(i).GetChild(1).GetChild(0).GetComponent<UI2DSprite>().sprite2D = null;
 					trnAngelSlot.GetChild(i).GetChild(2).GetChild(0).GetComponent<UILabel>().text = null;
@@ -150,7 +150,7 @@ public class AngelManager : MonoBehaviour
 				O.N(trnAngelSlot.GetChild(i).GetChild(2).GetChild(1));
 				if(Singleton.Instance.savEquipRelic[i*2+1] != -1){
     				trnAngelSlot.GetChild(i).GetChild(1).GetChild(1).GetComponent<UI2DSprite>().sprite2D = Singleton.Instance.imgRelics[Singleton.Instance.savEquipRelic[i*2+1]];
-					trnAngelSlot.GetChild(i).GetChild(2).GetChild(1).GetComponent<UILabel>().text = Singleton.Instance.dbRelics[Singleton.Instance.savEquipRelic[i*2+1]][SetLanguage.infoLanguage];
+					trnAngelSlot.GetChild(i).GetChild(2).GetChild(1).GetComponent<UILabel>().text = (string)Singleton.Instance.dbRelics[Singleton.Instance.savEquipRelic[i*2+1]][SetLanguage.infoLanguage];
 				}else{
     				trnAngelSlot.GetChild(i).GetChild(1).GetChild(1).GetComponent<UI2DSprite>().sprite2D = null;
 					trnAngelSlot.GetChild(i).GetChild(2).GetChild(1).GetComponent<UILabel>().text = null;

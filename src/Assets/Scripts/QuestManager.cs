@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using static Singleton;
 
 public class QuestManager : MonoBehaviour
