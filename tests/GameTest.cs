@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
+using Xunit;
 
 public abstract class GameTest
 {
@@ -11,6 +14,13 @@ public abstract class GameTest
         Host.Run(0.5f);
     }
 
+    protected static void Restart()
+    {
+        Host.Clear();
+        Scene.Build();
+        Host.Run(0.5f);
+    }
+
     protected static void Click(GameObject obj)
     {
         obj.SendMessage("OnClick");
@@ -19,5 +29,59 @@ public abstract class GameTest
     protected static string Text(Transform trn)
     {
         return trn.GetComponent<UILabel>().text;
+    }
+
+    protected static void RunUntil(Func<bool> isDone, float seconds)
+    {
+        for (float time = 0f; time < seconds && !isDone(); time += 0.1f)
+            Host.Run(0.1f);
+        Assert.True(isDone());
+    }
+
+    protected static void StartBattle(int stage)
+    {
+        Singleton.Instance.currStage = stage;
+        O.N(Scene.mngBattle.gameObject);
+        RunUntil(() => Scene.mngBattle.objBattleUI.activeSelf, 20f);
+        Scene.mngBattle.StartTurn();
+        RunUntil(() => !Scene.neo.trnFrize.gameObject.activeSelf && Hand().Count > 0, 5f);
+    }
+
+    protected static List<StateCard> Hand()
+    {
+        List<StateCard> listCard = new List<StateCard>();
+        for (int i = 0; i < Scene.neo.trnCards.childCount; i++)
+        {
+            if (Scene.neo.trnCards.GetChild(i).gameObject.activeSelf)
+                listCard.Add(Scene.neo.trnCards.GetChild(i).GetComponent<StateCard>());
+        }
+        return listCard;
+    }
+
+    protected static List<StateMonster> Monsters()
+    {
+        List<StateMonster> listMonster = new List<StateMonster>();
+        for (int i = 0; i < Scene.mngBattle.trnMonsters.childCount; i++)
+        {
+            if (Scene.mngBattle.trnMonsters.GetChild(i).gameObject.activeInHierarchy)
+                listMonster.Add(Scene.mngBattle.trnMonsters.GetChild(i).GetComponent<StateMonster>());
+        }
+        return listMonster;
+    }
+
+    protected static void Play(StateCard card, Component target)
+    {
+        card.gameObject.SendMessage("OnPress", true);
+        card.gameObject.SendMessage("OnDrag", new Vector2(0f, 200f));
+        Scene.cardCursor.gameObject.SendMessage("OnTriggerStay2D", target.GetComponent<Collider2D>());
+        card.gameObject.SendMessage("OnPress", false);
+    }
+
+    protected static List<int> Cards(int numCard, int count)
+    {
+        List<int> listCard = new List<int>();
+        for (int i = 0; i < count; i++)
+            listCard.Add(numCard);
+        return listCard;
     }
 }

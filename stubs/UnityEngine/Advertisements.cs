@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads: a plain ad service with no network. An ad shown counts as watched.
+// Stand-in for Unity Ads: a plain ad service with no network. An ad shown counts as watched once it has played, at the next frame.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -20,7 +20,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             if (showOptions.resultCallback != null)
-                showOptions.resultCallback(ShowResult.Finished);
+                Host.Later(() => showOptions.resultCallback(ShowResult.Finished));
         }
     }
 

@@ -1502,7 +1502,7 @@ public class StateCharacter : MonoBehaviour
                     break;
                 case "ThrowChoice":
                     trnFrize.N();
-                    BattleManager.cntThrow = _atk;
+                    BattleManager.cntThrow = _fix;
                     yield return new WaitForSeconds(0.5f);
                     Singleton.Instance.mngBattle.ClickDeckView2();
                     break;
