@@ -260,6 +260,9 @@ public static class Scene
             }
         }
         mngLobby.imgNeo = Make("Neo", mngLobby.transform).transform;
+        Children(mngLobby.imgNeo.GetChild(0), 4);
+        Children(mngLobby.imgNeo.GetChild(1), 1);
+        Children(mngLobby.imgNeo, 3).gameObject.AddComponent<ImageCharacter>();
         mngLobby.imgNeoSit = Make("NeoSit", mngLobby.transform).transform;
         mngLobby.trnTutorial = mngLanguage.trnTutorial;
         mngLobby.trnTutorial2 = Window("StartGift").transform;
@@ -428,6 +431,8 @@ public static class Scene
             imgSlot.gameObject.AddComponent<BoxCollider2D>();
             Button(imgSlot.gameObject, mngAngel.UnEquipRelics);
         }
+        Add<ViewArtifact>("1", mngAngel.objAngelInfo.transform).gameObject.AddComponent<UI2DSprite>();
+        Add<ViewArtifact>("2", mngAngel.objAngelInfo.transform).gameObject.AddComponent<UI2DSprite>();
         mngAngel.imgBackground = Add<UI2DSprite>("Background", mngAngel.transform);
         mngAngel.imgAngel = Sprites("Angel", 7);
         mngAngel.objCursor = Make("Cursor", mngAngel.transform, false);

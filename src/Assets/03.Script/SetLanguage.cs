@@ -545,7 +545,7 @@ public class SetLanguage : MonoBehaviour {
                 break;
             case Singleton.Language.Korean:
                 trnBuff = trnTutorial.GetChild(1).GetChild(7).GetChild(2);
-                trnTutorial.GetChild(0).GetChild(7).GetChild(3).GetComponent<UILabel>().text = "「효과 종류」";
+                trnTutorial.GetChild(1).GetChild(7).GetChild(3).GetComponent<UILabel>().text = "「효과 종류」";
                 break;
             case Singleton.Language.Japanese:
                 trnBuff = trnTutorial.GetChild(2).GetChild(7).GetChild(2);
