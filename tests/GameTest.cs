@@ -84,4 +84,10 @@ public abstract class GameTest
             listCard.Add(numCard);
         return listCard;
     }
+
+    protected static void KillAll()
+    {
+        foreach (StateMonster monster in Monsters())
+            monster.Damaged(9999);
+    }
 }

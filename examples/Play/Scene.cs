@@ -343,6 +343,7 @@ public static class Scene
         mngChallenge.txtBestStage = Add<UILabel>("BestStage", mngChallenge.transform);
         mngChallenge.txtBestScore = Add<UILabel>("BestScore", mngChallenge.transform);
         mngChallenge.scnMakeDeck = Make("MakeDeck", mngChallenge.transform, false).transform;
+        Button(mngChallenge.scnMakeDeck.gameObject, mngChallenge.SetChallengeDeck).Button_Check = false;
         mngChallenge.trnDeckList = Children(Make("DeckList", mngChallenge.scnMakeDeck).transform, 30);
         mngChallenge.txtDeckCount = Add<UILabel>("DeckCount", mngChallenge.scnMakeDeck);
         mngChallenge.btnStart = Make("Start", mngChallenge.scnMakeDeck, false).transform;

@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+    [Fact]
+    public void StageSetsItsBackgroundSinsStrengthAndRewardItem()
+    {
+        Singleton single = Singleton.Instance;
+        StartBattle(11);
+        Dictionary<string, object> monster = single.dbMonster[BattleManager.numMonster];
+        Assert.Contains(BattleManager.numMonster, new[] { 15, 16 });
+        Assert.Equal((int)monster["counter"], Monsters().Count);
+        Assert.Equal((int)((int)monster["hp"] * 21f / 10f), Monsters()[0].maxHP);
+        Assert.Equal((int)((int)monster["atk"] * 31f / 20f), Monsters()[0].baseAtk);
+        Assert.Equal(Monsters()[0].maxHP + "/" + Monsters()[0].maxHP, Text(Monsters()[0].transform.GetChild(1).GetChild(0)));
+        Assert.Same(Scene.mngBattle.imgBacground1[2], Scene.mngBattle.trnBackground.GetChild(0).GetComponent<UI2DSprite>().sprite2D);
+        Assert.Same(single.imgItems[3], Scene.mngBattle.imgItem[0].sprite2D);
+        Assert.Equal("150/150", Text(Scene.neo.transform.GetChild(1).GetChild(0)));
+    }
+
+    [Fact]
+    public void BossStageShowsTheBossAlone()
+    {
+        StartBattle(5);
+        Assert.Equal(7, BattleManager.numMonster);
+        Assert.Same(Scene.mngBattle.trnBoss, Scene.mngBattle.trnMonsters);
+        Assert.Single(Monsters());
+        Assert.Same(Scene.mngBattle.imgBacground1[7], Scene.mngBattle.trnBackground.GetChild(0).GetComponent<UI2DSprite>().sprite2D);
+    }
+
+    [Fact]
+    public void SinsActOnTheirPatternsAndTheTurnComesBackWithANewHand()
+    {
+        Singleton.Instance.savDeck1 = Cards(0, 20);
+        StartBattle(1);
+        List<StateMonster> listMonster = Monsters();
+        listMonster[0].nowPattern = 0;
+        listMonster[1].nowPattern = 1;
+        int atk = listMonster[0].baseAtk;
+        Scene.mngBattle.ClickEndTurnButton();
+        Assert.False(Scene.mngBattle.isCharacterTurn);
+        Host.Run(0.5f);
+        Assert.Empty(Hand());
+        Host.Run(2f);
+        Assert.Equal(150 - atk, StateCharacter.currHP);
+        Host.Run(1f);
+        Assert.Equal(listMonster[1].baseDef, listMonster[1].currArmor);
+        RunUntil(() => Hand().Count == 5 && !Scene.neo.trnFrize.gameObject.activeSelf, 5f);
+        Assert.True(Scene.mngBattle.isCharacterTurn);
+        Assert.Equal(3, StateCharacter.currCost);
+        Assert.Equal("5", Scene.neo.txtUsedCardCount.text);
+    }
+
+    [Fact]
+    public void ArmourTakesDamageFirstPiercingSkipsItAndPoisonHurtsAtTheSinsTurn()
+    {
+        StartBattle(1);
+        StateMonster monster = Monsters()[0];
+        int hp = monster.currHP;
+        monster.currArmor = 5;
+        monster.Damaged(8);
+        Assert.Equal(0, monster.currArmor);
+        Assert.Equal(hp - 3, monster.currHP);
+
+        monster.currArmor = 5;
+        monster.isPiercDamage = true;
+        monster.Damaged(8);
+        Assert.Equal(5, monster.currArmor);
+        Assert.Equal(hp - 11, monster.currHP);
+
+        monster.StartCoroutine(monster.AddBuff(126, 4));
+        monster.nowPattern = 5;
+        monster.StartTurn();
+        Assert.Equal(hp - 15, monster.currHP);
+        Assert.Equal(0, monster.currArmor);
+
+        Scene.neo.currArmor = 6;
+        Scene.neo.Damaged(10);
+        Assert.Equal(146, StateCharacter.currHP);
+        Assert.Equal(0, Scene.neo.currArmor);
+    }
+
+    [Fact]
+    public void ClearingAStageKeepsItsRewardsRaisesTheStageAndWinsAMemory()
+    {
+        Singleton single = Singleton.Instance;
+        StartBattle(1);
+        int cntMonster = Monsters().Count;
+        KillAll();
+        Host.Run(1.2f);
+        Assert.Equal(25 / cntMonster * cntMonster, BattleManager.cntGetTear);
+        Assert.Equal(BattleManager.cntGetTear.ToString(), Scene.mngBattle.txtGetTear.text);
+        RunUntil(() => Monsters().Count > 0 && Scene.mngBattle.objBattleUI.activeSelf, 10f);
+        KillAll();
+        Host.Run(4f);
+        Assert.Equal(BattleManager.cntGetTear, single.cntTear);
+        Assert.Equal(BattleManager.cntGetItem, single.savItem[1]);
+        Assert.Equal(BattleManager.cntGetRare, single.savItem[0]);
+        Assert.Equal(2, single.maxStage);
+        Assert.Equal(2, PlayerPrefs.GetInt("MaxStage"));
+        Assert.True(Scene.mngBattle.objMemoryGeneral.activeSelf);
+        Assert.Equal("Get Memory Fragment 1", Scene.mngBattle.txtMemory.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("Qday1"));
+
+        Scene.mngBattle.PlayNextStage();
+        Assert.Equal(2, single.currStage);
+        Assert.Equal(9, TokenManager.cntToken);
+    }
+
+    [Fact]
+    public void BossFirstClearGivesAnAngelAndAReplayOnlyTheWinWindow()
+    {
+        Singleton single = Singleton.Instance;
+        single.maxStage = 5;
+        StartBattle(5);
+        KillAll();
+        Host.Run(4f);
+        Assert.Equal(2, single.savCountAngel);
+        Assert.Equal(6, single.maxStage);
+        Assert.True(Scene.mngBattle.objMemoryCore.activeSelf);
+        Assert.Equal("Get kindness of angel", Scene.mngBattle.txtMemory2.text);
+
+        O.FF(Scene.mngBattle.gameObject);
+        O.FF(Scene.mngBattle.objMemoryCore);
+        StartBattle(5);
+        KillAll();
+        Host.Run(4f);
+        Assert.Equal(6, single.maxStage);
+        Assert.True(Scene.mngBattle.objWinUI.activeSelf);
+        Assert.False(Scene.mngBattle.objMemoryCore.activeSelf);
+    }
+
+    [Fact]
+    public void LastStageClearedLeadsToTheEpilogue()
+    {
+        Singleton single = Singleton.Instance;
+        single.maxStage = 35;
+        StartBattle(35);
+        KillAll();
+        Host.Run(4f);
+        Assert.Equal(36, single.maxStage);
+        Assert.True(Scene.mngBattle.btnEpilogue.gameObject.activeSelf);
+        Assert.False(Scene.mngBattle.btnNormal.gameObject.activeSelf);
+        Assert.True(Scene.mngBattle.objWinUI.activeSelf);
+    }
+
+    [Fact]
+    public void NeosDeathOpensTheDeadWindowFromWhichGemsOrAnAdBringHimBack()
+    {
+        Singleton single = Singleton.Instance;
+        StartBattle(1);
+        Scene.neo.Damaged(9999);
+        Host.Run(2.5f);
+        Assert.True(Scene.mngBattle.objDeadUI.activeSelf);
+        Assert.Equal(1f, Scene.mngBattle.objDeadUI.GetComponent<UIPanel>().alpha, 3);
+        Click(Scene.mngBattle.objDeadUI.transform.GetChild(0).gameObject);
+        Assert.True(single.winPrice.gameObject.activeSelf);
+        Assert.Equal(0, StateCharacter.currHP);
+
+        single.cntJem = 5;
+        Click(Scene.mngBattle.objDeadUI.transform.GetChild(0).gameObject);
+        Assert.Equal(150, StateCharacter.currHP);
+        Assert.Equal(0, single.cntJem);
+        Assert.False(Scene.mngBattle.objDeadUI.activeSelf);
+
+        Scene.neo.Damaged(9999);
+        Host.Run(2.5f);
+        Click(Scene.mngBattle.objDeadUI.transform.GetChild(1).gameObject);
+        Host.Run(0.1f);
+        Assert.Equal(150, StateCharacter.currHP);
+        Assert.False(Scene.mngBattle.objDeadUI.activeSelf);
+    }
+
+    [Fact]
+    public void RelicsApplyTheirStartTurnAndUseCardEffects()
+    {
+        Singleton single = Singleton.Instance;
+        single.savEquipRelic[0] = 0;
+        single.savEquipRelic[1] = 17;
+        single.savEquipRelic[2] = 27;
+        single.savDeck1 = Cards(0, 20);
+        StartBattle(1);
+        Assert.Equal(new List<int> { 100 }, Scene.neo.listBuff);
+        Assert.Equal(2f, single.cntBuffAtk);
+        Assert.Equal("Deal 11 damage.", Text(Hand()[0].transform.GetChild(3)));
+
+        StateMonster monster = Monsters()[0];
+        int hp = monster.currHP;
+        monster.currArmor = 100;
+        for (int i = 0; i < 4; i++)
+            monster.Damaged(5);
+        Assert.Equal(hp, monster.currHP);
+        monster.Damaged(5);
+        Assert.Equal(hp - 5, monster.currHP);
+
+        StateCharacter.currHP = 70;
+        Scene.mngBattle.StartTurn();
+        Assert.Equal(4, StateCharacter.currCost);
+    }
+
+    [Fact]
+    public void InfoWindowShowsASinsOrNeosState()
+    {
+        StartBattle(1);
+        StateMonster monster = Monsters()[0];
+        monster.currArmor = 3;
+        monster.nowPattern = 1;
+        Click(monster.gameObject);
+        Transform trnInfo = Scene.mngBattle.trnInfo;
+        Assert.True(trnInfo.gameObject.activeSelf);
+        Assert.Equal(monster.currHP + "/" + monster.maxHP, Text(trnInfo.GetChild(1).GetChild(0)));
+        Assert.Equal("3", Text(trnInfo.GetChild(1).GetChild(1)));
+        Assert.Equal("It will defend in turn of sin.", Text(trnInfo.GetChild(1).GetChild(3).GetChild(0)));
+
+        Click(Scene.neo.gameObject);
+        Assert.Equal("150/150", Text(trnInfo.GetChild(1).GetChild(0)));
+        Assert.False(trnInfo.GetChild(1).GetChild(3).gameObject.activeSelf);
+    }
+}
