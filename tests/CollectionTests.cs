@@ -95,6 +95,9 @@ public class CollectionTests : GameTest
         Assert.Equal("「List of Effects」", Text(trnTutorial.GetChild(0).GetChild(7).GetChild(3)));
         Assert.Equal("Poison", Text(trnTutorial.GetChild(0).GetChild(7).GetChild(2).GetChild(26).GetChild(1)));
         Assert.Equal("Takes damage each turn.", Text(trnTutorial.GetChild(0).GetChild(7).GetChild(2).GetChild(26).GetChild(0)));
+        O.FF(trnTutorial.GetChild(0));
+        Scene.mngLanguage.SetTutorial();
+        Assert.True(trnTutorial.GetChild(0).gameObject.activeSelf);
     }
 
     [Fact]
@@ -266,6 +269,9 @@ public class CollectionTests : GameTest
         Assert.Equal(10f, single.cntRelcAtk);
         mngAngel.LoadAngelsInfo();
         Assert.Equal("Attack +10%", Text(mngAngel.trnAngelSlot.GetChild(0).GetChild(2).GetChild(0)));
+        mngAngel.LoadAngels2();
+        Assert.Same(single.imgRelics[22], mngAngel.trnAngelSlot.GetChild(0).GetChild(1).GetChild(0).GetComponent<UI2DSprite>().sprite2D);
+        Assert.False(mngAngel.trnAngelSlot.GetChild(0).GetChild(1).GetChild(1).gameObject.activeSelf);
         single.numEquip1 = 22;
         Host.Run(0.1f);
         Assert.Equal("22", mngAngel.objAngelInfo.transform.GetChild(1).GetComponent<UI2DSprite>().sprite2D.name);

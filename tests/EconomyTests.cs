@@ -173,6 +173,11 @@ public class EconomyTests : GameTest
         PlayerPrefs.SetInt("TimeWait", 0);
         mngToken.gameObject.SendMessage("OnApplicationPause", false);
         Assert.Equal(7, TokenManager.cntToken);
+
+        PlayerPrefs.SetString("LastTime", DateTime.Now.AddSeconds(-1300).ToString());
+        Restart();
+        Assert.Equal(9, TokenManager.cntToken);
+        Assert.True(Scene.mngToken.txtTimer.gameObject.activeSelf);
     }
 
     [Fact]
