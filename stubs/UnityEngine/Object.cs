@@ -205,7 +205,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTrn; }
-            set { SetParent(value); }
         }
 
         public int childCount

@@ -100,7 +100,6 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -143,7 +142,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            ProductDefinition definition = new ProductDefinition { id = id, storeSpecificId = id, type = type };
+            ProductDefinition definition = new ProductDefinition { id = id, storeSpecificId = id };
             products.all.Add(new Product { definition = definition, availableToPurchase = true });
             return this;
         }
