@@ -6,8 +6,8 @@ using UnityEngine;
 // The objects that the game's Unity scene holds, with the values the scene gives them. Art is blank placeholders.
 public static class Scene
 {
-    public static Transform trnRoot;
-    public static Singleton single;
+    static Transform trnRoot;
+    static Singleton single;
     public static SoundManager mngSound;
     public static SetLanguage mngLanguage;
     public static TokenManager mngToken;

@@ -296,8 +296,6 @@ namespace UnityEngine
                 {
                     case "ko":
                         return SystemLanguage.Korean;
-                    case "ja":
-                        return SystemLanguage.Japanese;
                     default:
                         return SystemLanguage.English;
                 }
@@ -319,16 +317,13 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXPlayer = 1,
-        WindowsPlayer = 2,
         IPhonePlayer = 8,
-        Android = 11,
         LinuxPlayer = 13
     }
 
     public enum SystemLanguage
     {
         English = 10,
-        Japanese = 22,
         Korean = 23
     }
 
