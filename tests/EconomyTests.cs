@@ -220,6 +220,8 @@ public class EconomyTests : GameTest
         Singleton single = Singleton.Instance;
         PlayerPrefs.SetInt("Qnormal0", 12);
         PlayerPrefs.SetInt("Qunique3", 1);
+        for (int i = 0; i < 12; i++)
+            single.savRelics.Add(i);
         O.N(Scene.mngQuest.gameObject);
         Assert.True(Scene.mngQuest.trnNormal.GetChild(0).GetChild(2).gameObject.activeSelf);
         Click(Scene.mngQuest.trnNormal.GetChild(0).GetChild(2).gameObject);
@@ -234,6 +236,12 @@ public class EconomyTests : GameTest
         Click(Scene.mngQuest.trnUnique.GetChild(3).GetChild(2).gameObject);
         Assert.Equal(30, single.cntJem);
         Assert.Equal(0, PlayerPrefs.GetInt("Qunique3"));
+
+        Assert.Equal("12 / 10", Text(Scene.mngQuest.trnUnique.GetChild(4).GetChild(0)));
+        Click(Scene.mngQuest.trnUnique.GetChild(4).GetChild(2).gameObject);
+        Assert.Equal(80, single.cntJem);
+        Assert.Equal("12 / 20", Text(Scene.mngQuest.trnUnique.GetChild(4).GetChild(0)));
+        Assert.False(Scene.mngQuest.trnUnique.GetChild(4).GetChild(2).gameObject.activeSelf);
     }
 
     [Fact]

@@ -272,7 +272,7 @@ public class QuestManager : MonoBehaviour
                 Singleton.Instance.cntJem += 30;
                 break;
             case 4:
-                PlayerPrefs.SetInt("Qunique2" + i, PlayerPrefs.GetInt("Qunique2" + i) + 10);
+                PlayerPrefs.SetInt("Qunique2" + i, PlayerPrefs.GetInt("Qunique2" + i, 10) + 10);
                 Singleton.Instance.cntJem += 50;
                 break;
             case 5:
@@ -284,7 +284,7 @@ public class QuestManager : MonoBehaviour
                 Singleton.Instance.cntJem += 5;
                 break;
             case 7:
-                PlayerPrefs.SetInt("Qunique2" + i, PlayerPrefs.GetInt("Qunique2" + i) + 10);
+                PlayerPrefs.SetInt("Qunique2" + i, PlayerPrefs.GetInt("Qunique2" + i, 10) + 10);
                 Singleton.Instance.cntJem += 50;
                 break;
         }
