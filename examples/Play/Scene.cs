@@ -27,7 +27,6 @@ public static class Scene
     public static StateCharacter neo;
     public static CardCursor cardCursor;
     public static GameObject objHand;
-    public static Transform trnItems;
 
     public static void Build()
     {
@@ -473,10 +472,10 @@ public static class Scene
         mngCreate.objCursor.AddComponent<CreateCursor>();
         mngCreate.imgSlot = Add<UI2DSprite>("Slot", mngCreate.transform);
         mngCreate.imgSlot.gameObject.AddComponent<BoxCollider2D>();
-        trnItems = Make("Items", mngCreate.transform).transform;
+        mngCreate.trnItems = Make("Items", mngCreate.transform).transform;
         for (int i = 0; i < 7; i++)
         {
-            GameObject objItem = Make(i.ToString(), trnItems);
+            GameObject objItem = Make(i.ToString(), mngCreate.trnItems);
             objItem.AddComponent<UI2DSprite>().sprite2D = single.imgItems[i];
             objItem.AddComponent<ItemCursor>();
             objItem.transform.GetChild(0).GetComponent<UILabel>();
