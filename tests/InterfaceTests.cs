@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -81,14 +82,15 @@ public class InterfaceTests : GameTest
         objView.SetActive(false);
         PressView view = objView.AddComponent<PressView>();
         view.target = objTarget.transform;
-        view.component = new EventDelegate(() => cntCall++);
         objView.SetActive(true);
         Assert.False(objTarget.activeSelf);
         objView.SendMessage("OnPress", true);
         Assert.True(objTarget.activeSelf);
-        Assert.Equal(1, cntCall);
         objView.SendMessage("OnPress", false);
         Assert.False(objTarget.activeSelf);
+        view.component = new EventDelegate(() => cntCall++);
+        objView.SendMessage("OnPress", true);
+        Assert.Equal(1, cntCall);
 
         UI2DSprite img = new GameObject("Button").AddComponent<UI2DSprite>();
         img.sprite2D = new Sprite { name = "Before" };
@@ -126,13 +128,14 @@ public class InterfaceTests : GameTest
     }
 
     [Fact]
-    public void ExitQuits()
+    public void ExitSavesTheGame()
     {
-        bool isQuit = false;
-        System.Action quit = () => isQuit = true;
-        Application.quitting += quit;
+        string path = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+        if (File.Exists(path))
+            File.Delete(path);
+        Singleton.Instance.cntTear = 700;
+        Singleton.Instance.SetState();
         Singleton.Instance.Exit();
-        Application.quitting -= quit;
-        Assert.True(isQuit);
+        Assert.Contains("i\tTear\t700", File.ReadAllLines(path));
     }
 }

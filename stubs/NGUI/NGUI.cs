@@ -65,11 +65,16 @@ public static class NGUITools
     }
 }
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     readonly Callback callback;
+
+    public EventDelegate()
+    {
+    }
 
     public EventDelegate(Callback call)
     {
@@ -78,7 +83,8 @@ public class EventDelegate
 
     public void Execute()
     {
-        callback();
+        if (callback != null)
+            callback();
     }
 
     public static void Execute(List<EventDelegate> list)

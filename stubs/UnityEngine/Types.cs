@@ -281,8 +281,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static event Action quitting;
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.LinuxPlayer; }
@@ -309,8 +307,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            if (quitting != null)
-                quitting();
+            PlayerPrefs.Save();
         }
     }
 
