@@ -5,10 +5,13 @@ using Xunit;
 public class BattleTests : GameTest
 {
     [Fact]
-    public void StageSetsItsBackgroundSinsStrengthAndRewardItem()
+    public void StageSetsItsBackgroundSinsStrengthAndRewardItemThenDealsTheFirstHandOnce()
     {
         Singleton single = Singleton.Instance;
         StartBattle(11);
+        Host.Run(3f);
+        Assert.Equal(5, Hand().Count);
+        Assert.Equal("15", Scene.neo.txtCurrCardCount.text);
         Dictionary<string, object> monster = single.dbMonster[BattleManager.numMonster];
         Assert.Contains(BattleManager.numMonster, new[] { 15, 16 });
         Assert.Equal((int)monster["counter"], Monsters().Count);
@@ -196,7 +199,8 @@ public class BattleTests : GameTest
         Assert.Equal(hp - 5, monster.currHP);
 
         StateCharacter.currHP = 70;
-        Scene.mngBattle.StartTurn();
+        Scene.mngBattle.ClickEndTurnButton();
+        RunUntil(() => Scene.mngBattle.isCharacterTurn && Hand().Count == 5, 10f);
         Assert.Equal(4, StateCharacter.currCost);
     }
 

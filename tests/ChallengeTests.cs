@@ -75,6 +75,8 @@ public class ChallengeTests : GameTest
         Assert.False(Scene.mngChallenge.gameObject.activeSelf);
         Assert.Equal("Stage 1", Text(Scene.mngBattle.trnChallenge.GetChild(0).GetChild(0)));
         Assert.Equal(30, Scene.neo.listDeck.Count);
+        RunUntil(() => Hand().Count == 5, 5f);
+        Assert.Equal("25", Scene.neo.txtCurrCardCount.text);
         int cntMonster = Monsters().Count;
         int numScore = cntMonster == 1 ? 40 : cntMonster == 2 ? 15 : 10;
         KillAll();

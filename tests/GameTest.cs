@@ -43,7 +43,6 @@ public abstract class GameTest
         Singleton.Instance.currStage = stage;
         O.N(Scene.mngBattle.gameObject);
         RunUntil(() => Scene.mngBattle.objBattleUI.activeSelf, 20f);
-        Scene.mngBattle.StartTurn();
         RunUntil(() => !Scene.neo.trnFrize.gameObject.activeSelf && Hand().Count > 0, 5f);
     }
 

@@ -50,10 +50,7 @@ public static class Program
             Host.Run(0.1f);
             bool isBattleUI = mngBattle.objBattleUI.activeSelf;
             if (isBattleUI && !wasBattleUI)
-            {
                 Console.WriteLine("Battle: " + MonsterHP());
-                mngBattle.StartTurn();
-            }
             wasBattleUI = isBattleUI;
             if (mngBattle.objDeadUI.activeSelf)
             {

@@ -528,6 +528,7 @@ public static class Scene
         mngBattle.twnCharacterTurn = Add<TweenPosition>("CharacterTurn", trnBattle);
         mngBattle.twnMonsterTurn = Add<TweenPosition>("MonsterTurn", trnBattle);
         mngBattle.twnBattleStart = Add<TweenPosition>("BattleStart", trnBattle);
+        mngBattle.twnBattleStart.onFinished.Add(new EventDelegate(mngBattle.StartTurn));
         mngBattle.twnBattleEnd = Add<TweenPosition>("BattleEnd", trnBattle);
         mngBattle.twnNextBattle = Add<TweenPosition>("NextBattle", trnBattle);
         mngBattle.twnTurnButton = Add<TweenPosition>("EndTurn", trnBattle);

@@ -1,4 +1,5 @@
 // Stand-in for the NGUI interface library: widgets, panels, tweens and event delegates as plain values, with no drawing.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -100,22 +101,39 @@ public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
     public float delay;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     protected abstract void SetValue(bool isForward);
 
     public void PlayForward()
     {
         SetValue(true);
+        Play();
     }
 
     public void PlayReverse()
     {
         SetValue(false);
+        Play();
     }
 
     public void ResetToBeginning()
     {
         SetValue(false);
+    }
+
+    void Play()
+    {
+        if (onFinished.Count == 0)
+            return;
+        StopCoroutine("Finish");
+        StartCoroutine("Finish");
+    }
+
+    IEnumerator Finish()
+    {
+        yield return new WaitForSeconds(delay + duration);
+        EventDelegate.Execute(onFinished);
     }
 }
 
