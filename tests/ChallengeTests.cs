@@ -17,9 +17,8 @@ public class ChallengeTests : GameTest
     {
         Singleton single = Singleton.Instance;
         single.cntJem = 15;
-        O.N(Scene.mngChallenge.gameObject);
+        Click(Scene.MenuButton("Challenge"));
         Assert.Equal("Best Score : 0", Scene.mngChallenge.txtBestScore.text);
-        Scene.mngChallenge.CheckChallengeMode();
         Assert.True(Scene.mngChallenge.windows.GetChild(1).gameObject.activeSelf);
         Scene.mngChallenge.EnterNewStage();
         Assert.Equal(15, single.cntJem);
@@ -32,7 +31,7 @@ public class ChallengeTests : GameTest
         Assert.Equal("0/30", Scene.mngChallenge.txtDeckCount.text);
 
         O.FF(Scene.mngChallenge.scnMakeDeck);
-        Scene.mngChallenge.CheckChallengeMode();
+        Click(Scene.MenuButton("Challenge"));
         Assert.True(Scene.mngChallenge.windows.GetChild(0).gameObject.activeSelf);
         single.cntJem = 4;
         Scene.mngChallenge.LoadChallengeStage();

@@ -82,7 +82,7 @@ public class CollectionTests : GameTest
         Assert.Equal("info", SetLanguage.infoLanguage);
         Assert.Equal(1, PlayerPrefs.GetInt("Language"));
         Assert.True(trnTutorial.GetChild(1).gameObject.activeSelf);
-        Scene.mngLanguage.SetBuffList();
+        Click(trnTutorial.GetChild(3).gameObject);
         Assert.Equal("「효과 종류」", Text(trnTutorial.GetChild(1).GetChild(7).GetChild(3)));
         Assert.Equal("공격력 증가", Text(trnTutorial.GetChild(1).GetChild(7).GetChild(2).GetChild(0).GetChild(1)));
 
@@ -91,12 +91,13 @@ public class CollectionTests : GameTest
         Assert.Equal("script_en", SetLanguage.scriptLanguage);
         Assert.True(trnTutorial.GetChild(0).gameObject.activeSelf);
         Assert.False(trnTutorial.GetChild(1).gameObject.activeSelf);
-        Scene.mngLanguage.SetBuffList();
+        Click(trnTutorial.GetChild(3).gameObject);
         Assert.Equal("「List of Effects」", Text(trnTutorial.GetChild(0).GetChild(7).GetChild(3)));
         Assert.Equal("Poison", Text(trnTutorial.GetChild(0).GetChild(7).GetChild(2).GetChild(26).GetChild(1)));
         Assert.Equal("Takes damage each turn.", Text(trnTutorial.GetChild(0).GetChild(7).GetChild(2).GetChild(26).GetChild(0)));
         O.FF(trnTutorial.GetChild(0));
-        Scene.mngLanguage.SetTutorial();
+        Click(Scene.MenuButton("Help"));
+        Assert.True(trnTutorial.gameObject.activeSelf);
         Assert.True(trnTutorial.GetChild(0).gameObject.activeSelf);
     }
 
@@ -267,16 +268,15 @@ public class CollectionTests : GameTest
         Assert.Same(single.imgRelics[22], mngAngel.trnAngelSlot.GetChild(0).GetChild(2).GetChild(0).GetComponent<UI2DSprite>().sprite2D);
         single.SetStat();
         Assert.Equal(10f, single.cntRelcAtk);
-        mngAngel.LoadAngelsInfo();
+        Click(mngAngel.transform.GetChild(9).gameObject);
         Assert.Equal("Attack +10%", Text(mngAngel.trnAngelSlot.GetChild(0).GetChild(2).GetChild(0)));
-        mngAngel.LoadAngels2();
+        Click(mngAngel.transform.GetChild(8).gameObject);
         Assert.Same(single.imgRelics[22], mngAngel.trnAngelSlot.GetChild(0).GetChild(1).GetChild(0).GetComponent<UI2DSprite>().sprite2D);
         Assert.False(mngAngel.trnAngelSlot.GetChild(0).GetChild(1).GetChild(1).gameObject.activeSelf);
         single.numEquip1 = 22;
         Host.Run(0.1f);
         Assert.Equal("22", mngAngel.objAngelInfo.transform.GetChild(1).GetComponent<UI2DSprite>().sprite2D.name);
 
-        mngAngel.OnAngelInfo();
         Click(mngAngel.imgSlot1.gameObject);
         Assert.Equal(-1, single.savEquipRelic[0]);
         Assert.False(trnRelic.GetChild(0).gameObject.activeSelf);

@@ -93,7 +93,7 @@ public class EconomyTests : GameTest
         Assert.Equal(3, single.cntBerry);
         Assert.False(LobbyManager.trnBerry.GetChild(3).gameObject.activeSelf);
 
-        Scene.mngLobby.SetNeoTalk();
+        Click((Scene.mngLobby.imgNeo.gameObject.activeSelf ? Scene.mngLobby.imgNeo : Scene.mngLobby.imgNeoSit).gameObject);
         Assert.Contains(Scene.mngLobby.txtTalk.text, single.dbScript.GetRange(0, 41).ConvertAll(x => (string)x["script_en"]));
     }
 
@@ -113,26 +113,27 @@ public class EconomyTests : GameTest
     public void TestModeCheatsChangeStageAngelsItemsTearsAndGems()
     {
         Singleton single = Singleton.Instance;
+        Transform trnCheat = single.scnTestMode.transform;
         O.N(single.scnLobby);
-        Scene.mngLobby.CheatMaxStage();
+        Click(trnCheat.GetChild(0).gameObject);
         Assert.Equal(6, single.maxStage);
         Assert.Equal(2, single.savCountAngel);
-        Scene.mngLobby.CheatCurr();
+        Click(trnCheat.GetChild(1).gameObject);
         Assert.Equal(80, single.savItem[6]);
         Assert.Equal("50,000", single.txtTear.text);
         Assert.Equal(5000, single.cntJem);
-        Scene.mngLobby.GetAll();
+        Click(trnCheat.GetChild(3).gameObject);
         Assert.True(single.savCards.TrueForAll(x => x));
         Assert.Equal(49, single.savRelics.Count);
         Assert.Equal(36, single.maxStage);
         Assert.Equal(7, single.savCountAngel);
-        Scene.mngLobby.CheatReset();
+        Click(trnCheat.GetChild(2).gameObject);
         Assert.Equal(0, single.savItem[6]);
         Assert.Equal(0, single.cntTear);
         Assert.Equal(1, single.maxStage);
         Assert.Equal(1, single.savCountAngel);
 
-        Scene.mngLobby.OnCheat();
+        Click(trnCheat.GetChild(4).gameObject);
         single.cntTear = 999;
         single.SetState();
         Assert.Equal(0, PlayerPrefs.GetInt("Tear"));
@@ -185,12 +186,14 @@ public class EconomyTests : GameTest
     {
         TokenManager.cntToken = 7;
         Singleton.Instance.cntJem = 10;
-        Scene.mngToken.OnWindow();
+        Click(Scene.mngToken.trnToken.gameObject);
+        Assert.True(Scene.mngToken.trnWindow.gameObject.activeSelf);
         Assert.Equal("15", Scene.mngToken.txtTokenPrice.text);
-        Scene.mngToken.BuyToken();
+        GameObject objBuy = Scene.mngToken.trnWindow.GetChild(0).GetChild(0).gameObject;
+        Click(objBuy);
         Assert.Equal(7, TokenManager.cntToken);
         Singleton.Instance.cntJem = 20;
-        Scene.mngToken.BuyToken();
+        Click(objBuy);
         Assert.Equal(10, TokenManager.cntToken);
         Assert.Equal(5, Singleton.Instance.cntJem);
     }
@@ -277,11 +280,20 @@ public class EconomyTests : GameTest
         single.cntJem = 200;
         for (int i = 0; i < 10; i++)
             single.savRelics.Add(i);
+        PlayerPrefs.SetInt("Tutorial", 1);
         O.N(Scene.mngShop.gameObject);
         Buy("Relic");
         Assert.Equal(100, single.cntJem);
         Assert.Equal(3, single.savShopRelic.FindAll(x => x >= 10).Count);
         Assert.NotEqual(single.savShopRelic[0], single.savShopRelic[1]);
+        int[] arrShopRelic = single.savShopRelic.ToArray();
+
+        Restart();
+        single = Singleton.Instance;
+        O.N(Scene.mngShop.gameObject);
+        Click(Scene.mngShop.transform.GetChild(5).gameObject);
+        Assert.Equal(arrShopRelic, single.savShopRelic.ToArray());
+        Assert.True(Scene.mngShop.trnRelicsChoice.gameObject.activeSelf);
         Transform trnChoice = Scene.mngShop.trnRelicsChoice.GetChild(1);
         Assert.Equal(single.dbRelics[single.savShopRelic[1]]["name_en"], Text(trnChoice.GetChild(0)));
         int numRelic = single.savShopRelic[1];
@@ -309,7 +321,7 @@ public class EconomyTests : GameTest
         Singleton single = Singleton.Instance;
         O.N(Scene.mngShop.gameObject);
         Buy("Jem500");
-        Scene.iap.RestorePurchase();
+        Click(Scene.mngShop.transform.GetChild(6).gameObject);
         Assert.Equal(0, single.cntJem);
 
         foreach (string id in new[] { "atgems_100", "atgems_250", "atgems_700", "atgems_1800", "atgems_4000", "atgems_10000", "atgems_22000" })
@@ -320,17 +332,18 @@ public class EconomyTests : GameTest
     [Fact]
     public void WatchedAdGivesGemsAndStartsTheCoolDown()
     {
-        Scene.mngAds.GetFreeJem();
+        Click(Scene.mngAds.trnDelay.GetChild(0).gameObject);
         Host.Run(0.1f);
         Assert.Equal(5, Singleton.Instance.cntJem);
         Assert.Equal(1, PlayerPrefs.GetInt("Qday4"));
         Assert.True(Scene.mngAds.trnDelay.GetChild(1).gameObject.activeSelf);
         Assert.False(Scene.mngAds.trnDelay.GetChild(0).gameObject.activeSelf);
-
         Host.Run(10f);
-        Scene.mngAds.GetFreeJem();
-        Host.Run(0.1f);
-        Assert.Equal(5, Singleton.Instance.cntJem);
         Assert.Equal("4:50", Text(Scene.mngAds.trnDelay.GetChild(1)));
+
+        Restart();
+        Click(Scene.mngAds.trnDelay.GetChild(0).gameObject);
+        Host.Run(0.1f);
+        Assert.Equal(1, PlayerPrefs.GetInt("Qday4"));
     }
 }

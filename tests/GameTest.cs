@@ -41,7 +41,7 @@ public abstract class GameTest
     protected static void StartBattle(int stage)
     {
         Singleton.Instance.currStage = stage;
-        O.N(Scene.mngBattle.gameObject);
+        Click(Scene.MenuButton("Battle"));
         RunUntil(() => Scene.mngBattle.objBattleUI.activeSelf, 20f);
         RunUntil(() => !Scene.neo.trnFrize.gameObject.activeSelf && Hand().Count > 0, 5f);
     }

@@ -117,7 +117,7 @@ public class InterfaceTests : GameTest
     [Fact]
     public void LoadingBarAndNumberReachAHundredAndTheTimerStops()
     {
-        Scene.mngLoading.ASDFASDF();
+        Click(Scene.mngLoading.asdf);
         Host.Run(1f);
         Assert.Equal("100", Scene.mngLoading.textScript.text);
         Assert.Equal(1f, Scene.mngLoading.bar.fillAmount);
@@ -135,7 +135,7 @@ public class InterfaceTests : GameTest
             File.Delete(path);
         Singleton.Instance.cntTear = 700;
         Singleton.Instance.SetState();
-        Singleton.Instance.Exit();
+        Click(Scene.mngSetting.transform.GetChild(8).gameObject);
         Assert.Contains("i\tTear\t700", File.ReadAllLines(path));
     }
 }

@@ -6,19 +6,15 @@ public class SoundTests : GameTest
     [Fact]
     public void SettingSwitchesSetVolumesAndScriptLabels()
     {
-        Scene.mngSetting.OffBackgroundSound();
-        Scene.mngSetting.OffEffectSound();
-        Scene.mngSetting.OffNeoText();
-        Scene.mngSetting.OffMonsterText();
+        for (int i = 1; i < 8; i += 2)
+            Click(Scene.mngSetting.transform.GetChild(i).gameObject);
         Assert.Equal(0f, Scene.mngSound.sndBGM.volume);
         Assert.Equal(0f, Scene.mngSound.sndSFX.volume);
         Assert.Equal(90f, Scene.mngLobby.txtTalk.transform.localEulerAngles.y);
         Assert.Equal(90f, Scene.mngBattle.txtMonsterScript.transform.localEulerAngles.y);
 
-        Scene.mngSetting.OnBackgroundSound();
-        Scene.mngSetting.OnEffectSound();
-        Scene.mngSetting.OnNeoText();
-        Scene.mngSetting.OnMonsterText();
+        for (int i = 0; i < 8; i += 2)
+            Click(Scene.mngSetting.transform.GetChild(i).gameObject);
         Assert.Equal(1f, Scene.mngSound.sndBGM.volume);
         Assert.Equal(0.7f, Scene.mngSound.sndSFX.volume);
         Assert.Equal(0f, Scene.mngLobby.txtTalk.transform.localEulerAngles.y);

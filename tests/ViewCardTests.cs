@@ -28,16 +28,18 @@ public class ViewCardTests : GameTest
         listDeck.AddRange(Cards(1, 10));
         Singleton.Instance.savDeck1 = listDeck;
         StartBattle(1);
-        Scene.mngBattle.ClickDeckView();
+        Click(Scene.neo.imgDeck.gameObject);
         Assert.True(Scene.mngBattle.trnViewCard.gameObject.activeSelf);
         Assert.Equal(15, ViewCount());
-        Scene.mngBattle.ClickDeckView3();
+        Click(Scene.neo.txtUsedCardCount.gameObject);
         Assert.Equal(0, ViewCount());
+        Click(Scene.mngBattle.trnViewCard.GetChild(0).gameObject);
+        Assert.False(Scene.mngBattle.trnViewCard.gameObject.activeSelf);
 
         StateCard card = Find(0) ?? Find(1);
         Play(card, card.typeUse == StateCard.UseTarget.Monster ? (Component)Monsters()[0] : Scene.neo);
         Assert.Equal("1", Scene.neo.txtUsedCardCount.text);
-        Scene.mngBattle.ClickDeckView3();
+        Click(Scene.neo.txtUsedCardCount.gameObject);
         Assert.Equal(1, ViewCount());
         Assert.True(Scene.mngBattle.trnViewCard.GetChild(1).GetChild(0).GetComponent<StateCard>().isBurn);
         Scene.mngBattle.ClickDeckView2();

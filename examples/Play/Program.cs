@@ -1,12 +1,15 @@
 using System;
 using UnityEngine;
 
-// The host's part: starts the scene, clicks the title, plays the story, then fights the first stage not yet cleared.
+// The host's part: starts the scene, taps the loading screen, clicks the title, plays the story, then opens the battle from
+// the lobby and fights the first stage not yet cleared.
 public static class Program
 {
     public static void Main()
     {
         Scene.Build();
+        Host.Run(0.5f);
+        Scene.mngLoading.asdf.SendMessage("OnClick");
         Host.Run(0.5f);
         Console.WriteLine("== " + Scene.mngLanguage.texts[2].text + " ==");
         Scene.objTitle.SendMessage("OnClick");
@@ -17,8 +20,7 @@ public static class Program
         Singleton single = Singleton.Instance;
         Console.WriteLine("Lobby - tears " + single.txtTear.text + ", gems " + single.txtJem.text + ", stage " + single.maxStage);
         single.currStage = single.maxStage;
-        O.FF(Scene.mngLobby.gameObject);
-        O.N(Scene.mngBattle.gameObject);
+        Scene.MenuButton("Battle").SendMessage("OnClick");
         Console.WriteLine("Stage " + single.currStage + ": " + Scene.mngBattle.objSelect.transform.GetChild(3).GetComponent<UILabel>().text);
         Fight();
 

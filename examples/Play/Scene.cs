@@ -27,6 +27,7 @@ public static class Scene
     public static StateCharacter neo;
     public static CardCursor cardCursor;
     public static GameObject objHand;
+    static Transform trnMenu;
 
     public static void Build()
     {
@@ -43,6 +44,7 @@ public static class Scene
         BuildCreate();
         BuildBattle();
         BuildLoading();
+        BuildMenu();
         O.N(trnRoot);
     }
 
@@ -113,7 +115,7 @@ public static class Scene
         single.winPrice = Window("WinPrice").transform;
         single.cardColor = new Color[] { Color.red, Color.green, new Color(0f, 0f, 1f) };
         single.scnTestMode = Make("TestMode", trnRoot, false);
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 5; i++)
             Make("Cheat" + i, single.scnTestMode.transform, false);
         single.currStage = 1;
         single.lastStage = 1;
@@ -188,6 +190,7 @@ public static class Scene
         mngLanguage.trnTutorial = Window("Tutorial").transform;
         for (int i = 0; i < 3; i++)
             Children(mngLanguage.trnTutorial.GetChild(i).GetChild(7).GetChild(2), 27);
+        Button(Make("BuffList", mngLanguage.trnTutorial), mngLanguage.SetBuffList);
         mngLanguage.texts = Labels(Make("Texts", trnRoot).transform, 152);
         mngLanguage.imgTitle = Add<UI2DSprite>("TitleImage", trnRoot);
         mngLanguage.arrTitleImage = Sprites("Title", 3).ToArray();
@@ -208,9 +211,12 @@ public static class Scene
         mngToken.trnToken2 = Children(Make("Token2", trnTop).transform, 10);
         mngToken.trnWindow = Children(Window("TokenWindow").transform, 2);
         mngToken.txtTokenPrice = Add<UILabel>("Price", mngToken.trnWindow);
+        Switch(Button(mngToken.trnToken.gameObject, mngToken.OnWindow), mngToken.trnWindow.gameObject, true);
+        Button(Make("Buy", mngToken.trnWindow.GetChild(0)), mngToken.BuyToken);
         mngToken.timeRecharge = 600;
         mngAds = trnTop.gameObject.AddComponent<AdsManager>();
         mngAds.trnDelay = Children(Make("AdsDelay", trnTop).transform, 2);
+        Button(mngAds.trnDelay.GetChild(0).gameObject, mngAds.GetFreeJem);
         iap = trnTop.gameObject.AddComponent<InAppPurchaser>();
     }
 
@@ -263,6 +269,8 @@ public static class Scene
         Children(mngLobby.imgNeo.GetChild(1), 1);
         Children(mngLobby.imgNeo, 3).gameObject.AddComponent<ImageCharacter>();
         mngLobby.imgNeoSit = Make("NeoSit", mngLobby.transform).transform;
+        Button(mngLobby.imgNeo.gameObject, mngLobby.SetNeoTalk);
+        Button(mngLobby.imgNeoSit.gameObject, mngLobby.SetNeoTalk);
         mngLobby.trnTutorial = mngLanguage.trnTutorial;
         mngLobby.trnTutorial2 = Window("StartGift").transform;
         mngLobby.txtTalk = Add<UILabel>("Talk", mngLobby.transform);
@@ -271,6 +279,7 @@ public static class Scene
         Button(single.scnTestMode.transform.GetChild(1).gameObject, mngLobby.CheatCurr);
         Button(single.scnTestMode.transform.GetChild(2).gameObject, mngLobby.CheatReset);
         Button(single.scnTestMode.transform.GetChild(3).gameObject, mngLobby.GetAll);
+        Button(single.scnTestMode.transform.GetChild(4).gameObject, mngLobby.OnCheat);
     }
 
     static void BuildWindows()
@@ -324,6 +333,8 @@ public static class Scene
             Button(Make("Choice", Children(trnChoice, 3)), mngShop.ChioceRelic);
         }
         mngShop.trnRelicsBuy = Make("RelicsBuy", mngShop.transform).transform;
+        Button(Make("RelicTab", mngShop.transform), mngShop.SetRelicsTap);
+        Button(Make("Restore", mngShop.transform), iap.RestorePurchase);
         mngShop.iap = iap;
         mngShop.imgJem = new Sprite { name = "Jem" };
 
@@ -359,6 +370,10 @@ public static class Scene
 
         mngSetting = Window("Setting").AddComponent<SettingManager>();
         mngSetting.txtNeo = mngLobby.txtTalk.transform;
+        EventDelegate.Callback[] calls = { mngSetting.OnBackgroundSound, mngSetting.OffBackgroundSound, mngSetting.OnEffectSound, mngSetting.OffEffectSound,
+            mngSetting.OnNeoText, mngSetting.OffNeoText, mngSetting.OnMonsterText, mngSetting.OffMonsterText, single.Exit };
+        foreach (EventDelegate.Callback call in calls)
+            Button(Make(call.Method.Name, mngSetting.transform), call);
     }
 
     static Transform Quests(string name, int count, EventDelegate.Callback reward)
@@ -459,6 +474,8 @@ public static class Scene
             Labels(winUnlock.transform, 2);
             Button(Make("Confirm", winUnlock.transform), mngAngel.UnlockSlot);
         }
+        Button(Make("RelicsTab", mngAngel.transform), mngAngel.LoadAngels2);
+        Button(Make("InfoTab", mngAngel.transform), mngAngel.LoadAngelsInfo);
         mngAngel.imgUnlockTear = new Sprite { name = "UnlockTear" };
         mngAngel.imgUnlockJem = new Sprite { name = "UnlockJem" };
     }
@@ -565,6 +582,7 @@ public static class Scene
         mngBattle.btnRebirth1 = Make("Rebirth", trnBattle, false);
         mngBattle.trnViewCard = Make("ViewCard", trnBattle, false).transform;
         mngBattle.trnViewCard.GetChild(0).GetComponent<BoxCollider2D>();
+        Switch(Button(mngBattle.trnViewCard.GetChild(0).gameObject), mngBattle.trnViewCard.gameObject, false);
         mngBattle.trnViewCard.GetChild(1).GetComponent<UIPanel>();
         for (int i = 0; i < 40; i++)
             Button(Add<StateCard>(i.ToString(), mngBattle.trnViewCard.GetChild(1), false).gameObject, mngBattle.ClickViewCard);
@@ -605,6 +623,8 @@ public static class Scene
         neo.eftCostRecover = Make("CostRecover", trnBattle, false).transform;
         neo.txtCurrCardCount = Add<UILabel>("DeckCount", trnBattle);
         neo.txtUsedCardCount = Add<UILabel>("UsedCount", trnBattle);
+        Button(neo.imgDeck.gameObject, mngBattle.ClickDeckView);
+        Button(neo.txtUsedCardCount.gameObject, mngBattle.ClickDeckView3);
         neo.trnSkill = Make("Skills", trnBattle).transform;
         for (int i = 0; i < 3; i++)
             Button(Make(i.ToString(), neo.trnSkill), neo.UseSkill);
@@ -639,5 +659,38 @@ public static class Scene
         mngLoading.time = Add<UILabel>("Time", mngLoading.transform);
         mngLoading.textScript = Add<UILabel>("Percent", mngLoading.transform);
         mngLoading.asdf = Make("LoadingScreen", mngLoading.transform);
+        Button(mngLoading.asdf, mngLoading.ASDFASDF);
+    }
+
+    static ButtonClick Menu(string name, GameObject window, params EventDelegate.Callback[] calls)
+    {
+        ButtonClick btn = Button(Make(name, trnMenu), calls);
+        Switch(btn, window, true);
+        return btn;
+    }
+
+    static void BuildMenu()
+    {
+        trnMenu = Make("Menu", mngLobby.transform).transform;
+        Menu("Status", mngStatus.gameObject);
+        Menu("Shop", mngShop.gameObject);
+        Menu("Quest", mngQuest.gameObject);
+        Menu("Challenge", mngChallenge.gameObject, mngChallenge.CheckChallengeMode);
+        Menu("Setting", mngSetting.gameObject);
+        Menu("Deck", single.mngDeck.gameObject);
+        Menu("Angel", single.mngAngel.gameObject);
+        Menu("Create", single.mngCreate.gameObject);
+        Menu("Help", mngLanguage.trnTutorial.gameObject, mngLanguage.SetTutorial);
+        Switch(Menu("Battle", mngBattle.gameObject), mngLobby.gameObject, false);
+    }
+
+    public static GameObject MenuButton(string name)
+    {
+        for (int i = 0; i < trnMenu.childCount; i++)
+        {
+            if (trnMenu.GetChild(i).name == name)
+                return trnMenu.GetChild(i).gameObject;
+        }
+        return null;
     }
 }
