@@ -24,13 +24,17 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void BossStageShowsTheBossAlone()
+    public void BossStageShowsTheBossAloneAndOffersNoRebirth()
     {
         StartBattle(5);
         Assert.Equal(7, BattleManager.numMonster);
         Assert.Same(Scene.mngBattle.trnBoss, Scene.mngBattle.trnMonsters);
         Assert.Single(Monsters());
         Assert.Same(Scene.mngBattle.imgBacground1[7], Scene.mngBattle.trnBackground.GetChild(0).GetComponent<UI2DSprite>().sprite2D);
+        Scene.neo.Damaged(9999);
+        Host.Run(2.5f);
+        Assert.True(Scene.mngBattle.objDeadUI.activeSelf);
+        Assert.False(Scene.mngBattle.objDeadUI.transform.GetChild(0).GetChild(1).gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -107,7 +111,7 @@ public class BattleTests : GameTest
         Assert.Equal("Get Memory Fragment 1", Scene.mngBattle.txtMemory.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Qday1"));
 
-        Scene.mngBattle.PlayNextStage();
+        Click(Scene.mngBattle.btnNormal.GetChild(2).gameObject);
         Assert.Equal(2, single.currStage);
         Assert.Equal(9, TokenManager.cntToken);
     }
@@ -133,6 +137,9 @@ public class BattleTests : GameTest
         Assert.Equal(6, single.maxStage);
         Assert.True(Scene.mngBattle.objWinUI.activeSelf);
         Assert.False(Scene.mngBattle.objMemoryCore.activeSelf);
+        Click(Scene.mngBattle.btnNormal.GetChild(2).gameObject);
+        Assert.False(Scene.mngBattle.objWinUI.activeSelf);
+        Assert.Equal(6, single.currStage);
     }
 
     [Fact]
@@ -147,33 +154,49 @@ public class BattleTests : GameTest
         Assert.True(Scene.mngBattle.btnEpilogue.gameObject.activeSelf);
         Assert.False(Scene.mngBattle.btnNormal.gameObject.activeSelf);
         Assert.True(Scene.mngBattle.objWinUI.activeSelf);
+        Click(Scene.mngBattle.btnEpilogue.gameObject);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
+        Assert.True(Scene.scnEpilogue.gameObject.activeSelf);
+        Assert.Equal(27, SinarioManager.indexScript);
     }
 
     [Fact]
-    public void NeosDeathOpensTheDeadWindowFromWhichGemsOrAnAdBringHimBack()
+    public void NeosDeathOpensTheDeadWindowFromWhichGemsOrAnAdBringHimBackOnce()
     {
         Singleton single = Singleton.Instance;
+        GameObject objDead = Scene.mngBattle.objDeadUI;
+        Transform trnRebirth = objDead.transform.GetChild(0);
         StartBattle(1);
         Scene.neo.Damaged(9999);
         Host.Run(2.5f);
-        Assert.True(Scene.mngBattle.objDeadUI.activeSelf);
-        Assert.Equal(1f, Scene.mngBattle.objDeadUI.GetComponent<UIPanel>().alpha, 3);
-        Click(Scene.mngBattle.objDeadUI.transform.GetChild(0).gameObject);
+        Assert.True(objDead.activeSelf);
+        Assert.Equal(1f, objDead.GetComponent<UIPanel>().alpha, 3);
+        Click(trnRebirth.GetChild(0).gameObject);
         Assert.True(single.winPrice.gameObject.activeSelf);
         Assert.Equal(0, StateCharacter.currHP);
 
         single.cntJem = 5;
-        Click(Scene.mngBattle.objDeadUI.transform.GetChild(0).gameObject);
+        Click(trnRebirth.GetChild(0).gameObject);
         Assert.Equal(150, StateCharacter.currHP);
         Assert.Equal(0, single.cntJem);
-        Assert.False(Scene.mngBattle.objDeadUI.activeSelf);
+        Assert.False(objDead.activeSelf);
 
         Scene.neo.Damaged(9999);
         Host.Run(2.5f);
-        Click(Scene.mngBattle.objDeadUI.transform.GetChild(1).gameObject);
+        Assert.True(objDead.activeSelf);
+        Assert.False(trnRebirth.GetChild(1).gameObject.activeInHierarchy);
+        Click(objDead.transform.GetChild(1).gameObject);
+        Assert.True(single.scnLobby.activeSelf);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
+
+        StartBattle(1);
+        Assert.False(objDead.activeSelf);
+        Scene.neo.Damaged(9999);
+        Host.Run(2.5f);
+        Click(trnRebirth.GetChild(1).gameObject);
         Host.Run(0.1f);
         Assert.Equal(150, StateCharacter.currHP);
-        Assert.False(Scene.mngBattle.objDeadUI.activeSelf);
+        Assert.False(objDead.activeSelf);
     }
 
     [Fact]

@@ -116,5 +116,8 @@ public class ChallengeTests : GameTest
         Assert.False(PlayerPrefs.HasKey("ChallengeStage"));
         Assert.False(PlayerPrefs.HasKey("ChallengeScore"));
         Assert.False(Scene.mngBattle.objDeadUI.activeSelf);
+        Click(Scene.mngBattle.objEndChallenge.transform.GetChild(2).gameObject);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
+        Assert.True(Singleton.Instance.scnLobby.activeSelf);
     }
 }

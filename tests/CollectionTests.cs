@@ -125,6 +125,7 @@ public class CollectionTests : GameTest
         Assert.Equal(37, SinarioManager.indexScript);
 
         Click(trnPresent.gameObject);
+        Assert.False(Scene.scnEpilogue.transform.GetChild(2).GetChild(0).gameObject.activeSelf);
         Host.Run(5f);
         Assert.True(Singleton.Instance.trnMemory.gameObject.activeSelf);
         Assert.Equal(Singleton.Instance.dbMemory[34]["text_en"], Singleton.Instance.txtMemory.text);
@@ -170,6 +171,11 @@ public class CollectionTests : GameTest
         single.ExitMemory();
         Host.Run(1f);
         Assert.True(Scene.mngBattle.objWinUI.activeSelf);
+        Click(Scene.mngBattle.btnNormal.GetChild(0).gameObject);
+        Assert.False(Scene.mngBattle.objWinUI.activeSelf);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
+        Assert.True(single.scnLobby.activeSelf);
+        Click(Scene.MenuButton("Battle"));
 
         single.currStage = 5;
         single.maxStage = 6;
@@ -247,6 +253,9 @@ public class CollectionTests : GameTest
         single.savRelics.Add(22);
         single.savCountRelic[0] = true;
         O.N(mngAngel.gameObject);
+        Assert.True(mngAngel.trnAngelSlot.GetChild(0).gameObject.activeInHierarchy);
+        Assert.False(mngAngel.trnAngelSlot.GetChild(0).GetChild(0).gameObject.activeSelf);
+        Assert.True(mngAngel.trnAngelSlot.GetChild(1).GetChild(0).gameObject.activeSelf);
         Transform trnRelic = mngAngel.trnRelicSlot.GetChild(0).GetChild(0);
         Assert.Equal("22", trnRelic.name);
         Assert.False(trnRelic.GetChild(0).gameObject.activeSelf);

@@ -78,6 +78,7 @@ public class EconomyTests : GameTest
         single.maxStage = 12;
         single.cntBerry = 10;
         O.N(single.scnLobby);
+        Assert.Equal("BGM/" + (int)SoundManager.bgm.Lobby, Scene.mngSound.sndBGM.clip.name);
         Assert.True(PlayerPrefs.HasKey("Tutorial"));
         Assert.True(Scene.mngLobby.trnTutorial.gameObject.activeSelf);
         Assert.True(Scene.mngLobby.trnTutorial2.gameObject.activeSelf);
@@ -146,13 +147,16 @@ public class EconomyTests : GameTest
         Assert.True(Scene.mngToken.trnToken.GetChild(9).gameObject.activeSelf);
         Assert.Equal("MAX", Scene.mngToken.txtTimer.text);
         Singleton.Instance.currStage = 1;
-        Scene.mngBattle.PlayNextStage();
+        GameObject objNext = Scene.mngBattle.btnNormal.GetChild(2).gameObject;
+        Click(objNext);
         Assert.Equal(9, TokenManager.cntToken);
+        Assert.Equal(9, PlayerPrefs.GetInt("Token"));
+        Assert.False(Scene.mngToken.trnToken.GetChild(9).gameObject.activeSelf);
         Assert.Equal(2, Singleton.Instance.currStage);
         Assert.True(Scene.mngBattle.gameObject.activeSelf);
 
         TokenManager.cntToken = 0;
-        Scene.mngBattle.PlayNextStage();
+        Click(objNext);
         Assert.Equal(2, Singleton.Instance.currStage);
     }
 
@@ -208,8 +212,12 @@ public class EconomyTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt("Qunique5"));
         Assert.Equal(0, PlayerPrefs.GetInt("Qday1"));
         Assert.True(Scene.mngQuest.trnResetWindow.gameObject.activeSelf);
+        Assert.False(Scene.mngQuest.trnDay.gameObject.activeSelf);
         Assert.Equal("1/ 1", Text(Scene.mngQuest.trnDay.GetChild(0).GetChild(0)));
         Assert.True(Scene.mngQuest.trnDay.GetChild(0).GetChild(2).gameObject.activeSelf);
+        Click(Scene.mngQuest.trnResetWindow.GetChild(0).gameObject);
+        Assert.False(Scene.mngQuest.trnResetWindow.gameObject.activeSelf);
+        Assert.True(Scene.mngQuest.trnDay.gameObject.activeSelf);
 
         O.FF(Scene.mngQuest.gameObject);
         PlayerPrefs.SetString("Today", DateTime.Now.AddDays(-3).ToString());
@@ -271,6 +279,8 @@ public class EconomyTests : GameTest
         Assert.True(single.winPrice.gameObject.activeSelf);
         Assert.Equal(250, single.cntJem);
         Assert.Equal(2000, single.cntTear);
+        Host.Run(1.1f);
+        Assert.False(single.winPrice.gameObject.activeSelf);
     }
 
     [Fact]

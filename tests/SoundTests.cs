@@ -32,12 +32,10 @@ public class SoundTests : GameTest
         Assert.Same(Scene.mngSound.listBGM[(int)SoundManager.bgm.Boss], Scene.mngSound.sndBGM.clip);
         Assert.True(Scene.mngSound.sndBGM.enabled);
 
-        ButtonSound btnSound = Scene.objTitle.AddComponent<ButtonSound>();
-        btnSound.sndClick = SoundManager.sfx.Menu2;
-        btnSound.OnClick();
-        Assert.Equal("Menu2", Scene.mngSound.sndSFX.audioClip.name);
+        Click(Scene.MenuButton("Shop"));
+        Assert.Equal("Menu1", Scene.mngSound.sndSFX.audioClip.name);
 
         Scene.mngSound.PlaySoundEffect(SoundManager.sfx.None);
-        Assert.Equal("Menu2", Scene.mngSound.sndSFX.audioClip.name);
+        Assert.Equal("Menu1", Scene.mngSound.sndSFX.audioClip.name);
     }
 }

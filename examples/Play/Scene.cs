@@ -100,6 +100,14 @@ public static class Scene
         btn.GameObject.Add(new ButtonClick.Data { target = target, state = state, onoff = false });
     }
 
+    static void Leave(GameObject obj, GameObject window, GameObject scene)
+    {
+        ButtonClick btn = Button(obj);
+        Switch(btn, window, false);
+        Switch(btn, mngBattle.gameObject, false);
+        Switch(btn, scene, true);
+    }
+
     static List<UILabel> Labels(Transform parent, int count)
     {
         List<UILabel> list = new List<UILabel>();
@@ -113,6 +121,7 @@ public static class Scene
         single = Make("Singleton", trnRoot).AddComponent<Singleton>();
         single.rootUI = trnRoot.gameObject.AddComponent<UIRoot>();
         single.winPrice = Window("WinPrice").transform;
+        single.winPrice.gameObject.AddComponent<Timmerfunc>().GameObject.Add(new Timmerfunc.Data { target = single.winPrice.gameObject, state = false });
         single.cardColor = new Color[] { Color.red, Color.green, new Color(0f, 0f, 1f) };
         single.scnTestMode = Make("TestMode", trnRoot, false);
         for (int i = 0; i < 5; i++)
@@ -241,7 +250,7 @@ public static class Scene
         Children(trnStage.GetChild(0), 2);
         Button(Make("Present", trnStage, false), scnEpilogue.ClickPresent);
         Make("Memories", scnEpilogue.transform, false).transform.GetChild(0).gameObject.AddComponent<TweenPosition>();
-        Children(Make("End", scnEpilogue.transform, false).transform, 1);
+        Make("TheEnd", Make("End", scnEpilogue.transform, false).transform, false);
         scnEpilogue.text = Add<UILabel>("Text", scnEpilogue.transform);
         scnEpilogue.text.gameObject.AddComponent<NAsoft_HTE.HTE_forInspector>();
     }
@@ -250,6 +259,7 @@ public static class Scene
     {
         mngLobby = Make("Lobby", trnRoot, false).AddComponent<LobbyManager>();
         single.scnLobby = mngLobby.gameObject;
+        mngLobby.gameObject.AddComponent<ChangeBGM>().listBGM = SoundManager.bgm.Lobby;
         ButtonClick btnProlog = Button(scnProlog.gameObject);
         Switch(btnProlog, scnProlog.gameObject, false);
         Switch(btnProlog, mngLobby.gameObject, true);
@@ -343,6 +353,9 @@ public static class Scene
         mngQuest.trnDay = Quests("Day", 6, mngQuest.OnRewardDayWindow);
         mngQuest.trnUnique = Quests("Unique", 8, mngQuest.OnRewardUniqueWindow);
         mngQuest.trnResetWindow = Make("Reset", mngQuest.transform, false).transform;
+        ButtonClick btnReset = Button(Make("Confirm", mngQuest.trnResetWindow));
+        Switch(btnReset, mngQuest.trnResetWindow.gameObject, false);
+        Switch(btnReset, mngQuest.trnDay.gameObject, true);
 
         mngChallenge = Window("Challenge").AddComponent<ChallengeMode>();
         mngChallenge.trnInfo = new Transform[] { Make("InfoEn", mngChallenge.transform).transform, Make("InfoKr", mngChallenge.transform).transform, Make("InfoJp", mngChallenge.transform).transform };
@@ -429,7 +442,7 @@ public static class Scene
         mngAngel.trnAngelSlot = Make("Angels", mngAngel.transform).transform;
         for (int i = 0; i < 7; i++)
         {
-            Transform trnAngel = Make(i.ToString(), mngAngel.trnAngelSlot, false).transform;
+            Transform trnAngel = Make(i.ToString(), mngAngel.trnAngelSlot).transform;
             Make("Lock", trnAngel);
             Children(Make("Slots", trnAngel).transform, 2);
             Children(Make("Relics", trnAngel).transform, 2);
@@ -554,9 +567,12 @@ public static class Scene
         Children(mngBattle.objSelect.transform, 6);
         mngBattle.objDeadUI = Make("Dead", trnBattle, false);
         mngBattle.objDeadUI.AddComponent<UIPanel>();
-        Button(Make("jem", mngBattle.objDeadUI.transform), mngBattle.ClickRebirth);
-        Button(Make("ad", mngBattle.objDeadUI.transform), mngBattle.ClickRebirth);
+        Transform trnRebirth = Make("Rebirth", mngBattle.objDeadUI.transform).transform;
+        Button(Make("jem", trnRebirth), mngBattle.ClickRebirth);
+        Button(Make("ad", trnRebirth), mngBattle.ClickRebirth);
+        Leave(Make("Lobby", mngBattle.objDeadUI.transform), mngBattle.objDeadUI, mngLobby.gameObject);
         mngBattle.objEndChallenge = Make("EndChallenge", trnBattle, false);
+        Leave(Make("Lobby", Children(mngBattle.objEndChallenge.transform, 2)), mngBattle.objEndChallenge, mngLobby.gameObject);
         mngBattle.objWinUI = Make("Win", trnBattle, false);
         mngBattle.txtMemory = Add<UILabel>("Memory", trnBattle);
         mngBattle.txtMemory2 = Add<UILabel>("Memory2", trnBattle);
@@ -591,15 +607,14 @@ public static class Scene
         Button(mngBattle.objMemoryCore, mngBattle.ClickMemory);
         Button(mngBattle.objMemoryGeneral, mngBattle.ClickMemory);
         mngBattle.btnEpilogue = Make("Epilogue", trnBattle, false).transform;
+        Leave(mngBattle.btnEpilogue.gameObject, mngBattle.objWinUI, scnEpilogue.gameObject);
         mngBattle.btnNormal = Children(Make("Normal", trnBattle, false).transform, 3);
-        Button(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.PlayNextStage);
+        Leave(mngBattle.btnNormal.GetChild(0).gameObject, mngBattle.objWinUI, mngLobby.gameObject);
+        Switch(Button(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.PlayNextStage, mngToken.SetToken), mngBattle.objWinUI, false);
         mngBattle.scnLobby = Make("Upgrade", trnRoot, false).transform;
         Children(mngBattle.scnLobby, 8);
         Children(mngBattle.scnLobby.GetChild(7), 6);
-        ButtonClick btnUpgrade = Button(mngBattle.scnLobby.GetChild(7).gameObject);
-        Switch(btnUpgrade, mngBattle.scnLobby.gameObject, false);
-        Switch(btnUpgrade, mngBattle.gameObject, false);
-        Switch(btnUpgrade, mngLobby.gameObject, true);
+        Leave(mngBattle.scnLobby.GetChild(7).gameObject, mngBattle.scnLobby.gameObject, mngLobby.gameObject);
         mngBattle.eftUpgrade = Make("UpgradeEffect", trnBattle, false).transform;
         Button(mngBattle.eftUpgrade.gameObject);
         mngBattle.winReward = Make("RewardWindow", trnBattle, false);
@@ -666,6 +681,7 @@ public static class Scene
     {
         ButtonClick btn = Button(Make(name, trnMenu), calls);
         Switch(btn, window, true);
+        btn.gameObject.AddComponent<ButtonSound>().sndClick = SoundManager.sfx.Menu1;
         return btn;
     }
 
