@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 
-// The host's part: starts the scene, taps the loading screen, clicks the title, plays the story, then opens the battle from
-// the lobby and fights the first stage not yet cleared.
+// The host's part: starts the scene, taps the loading screen, clicks the title, plays the story, then opens the battle
+// from the lobby and fights the first stage not yet cleared.
 public static class Program
 {
     public static void Main()
