@@ -240,8 +240,11 @@ public class BattleTests : GameTest
         Assert.Equal(monster.currHP + "/" + monster.maxHP, Text(trnInfo.GetChild(1).GetChild(0)));
         Assert.Equal("3", Text(trnInfo.GetChild(1).GetChild(1)));
         Assert.Equal("It will defend in turn of sin.", Text(trnInfo.GetChild(1).GetChild(3).GetChild(0)));
+        Click(trnInfo.gameObject);
+        Assert.False(trnInfo.gameObject.activeSelf);
 
         Click(Scene.neo.gameObject);
+        Assert.True(trnInfo.gameObject.activeSelf);
         Assert.Equal("150/150", Text(trnInfo.GetChild(1).GetChild(0)));
         Assert.False(trnInfo.GetChild(1).GetChild(3).gameObject.activeSelf);
     }

@@ -240,9 +240,15 @@ public class CollectionTests : GameTest
 
         Click(mngDeck.trnDeckSlot.GetChild(1).gameObject);
         Assert.Equal("0/30", mngDeck.txtDeckCount.text);
+        GameObject objNameEdit = mngDeck.transform.GetChild(8).gameObject;
         mngDeck.txtDeckName.text = "Fire";
-        Click(mngDeck.transform.GetChild(8).gameObject);
+        Click(objNameEdit);
         Assert.Equal("Fire", single.savDeckName[1]);
+        Assert.False(objNameEdit.activeSelf);
+        Click(mngDeck.txtDeckName.gameObject);
+        mngDeck.txtDeckName.text = "Ice";
+        Click(objNameEdit);
+        Assert.Equal("Ice", single.savDeckName[1]);
     }
 
     [Fact]

@@ -7,11 +7,13 @@ public class EconomyTests : GameTest
 {
     static void Buy(string nameSlot)
     {
-        Transform trnSlots = Scene.mngShop.transform.GetChild(0);
-        for (int i = 0; i < trnSlots.childCount; i++)
+        foreach (Transform trnSlots in new[] { Scene.mngShop.transform.GetChild(0), Scene.mngShop.trnRelicsBuy })
         {
-            if (trnSlots.GetChild(i).name == nameSlot)
-                Click(trnSlots.GetChild(i).gameObject);
+            for (int i = 0; i < trnSlots.childCount; i++)
+            {
+                if (trnSlots.GetChild(i).name == nameSlot)
+                    Click(trnSlots.GetChild(i).gameObject);
+            }
         }
         Click(Scene.mngShop.objWindow.transform.GetChild(4).gameObject);
     }
@@ -146,18 +148,24 @@ public class EconomyTests : GameTest
         Assert.Equal(10, TokenManager.cntToken);
         Assert.True(Scene.mngToken.trnToken.GetChild(9).gameObject.activeSelf);
         Assert.Equal("MAX", Scene.mngToken.txtTimer.text);
-        Singleton.Instance.currStage = 1;
+        Singleton.Instance.maxStage = 7;
+        StartBattle(5);
         GameObject objNext = Scene.mngBattle.btnNormal.GetChild(2).gameObject;
+        Assert.False(objNext.activeInHierarchy);
+        WinStage();
         Click(objNext);
         Assert.Equal(9, TokenManager.cntToken);
         Assert.Equal(9, PlayerPrefs.GetInt("Token"));
         Assert.False(Scene.mngToken.trnToken.GetChild(9).gameObject.activeSelf);
-        Assert.Equal(2, Singleton.Instance.currStage);
+        Assert.Equal(6, Singleton.Instance.currStage);
         Assert.True(Scene.mngBattle.gameObject.activeSelf);
+        RunUntil(() => Scene.mngBattle.objBattleUI.activeSelf, 20f);
+        Assert.False(objNext.activeInHierarchy);
 
         TokenManager.cntToken = 0;
+        WinStage();
         Click(objNext);
-        Assert.Equal(2, Singleton.Instance.currStage);
+        Assert.Equal(6, Singleton.Instance.currStage);
     }
 
     [Fact]
@@ -296,6 +304,7 @@ public class EconomyTests : GameTest
         Assert.Equal(100, single.cntJem);
         Assert.Equal(3, single.savShopRelic.FindAll(x => x >= 10).Count);
         Assert.NotEqual(single.savShopRelic[0], single.savShopRelic[1]);
+        Assert.False(Scene.mngShop.trnRelicsBuy.GetChild(0).gameObject.activeInHierarchy);
         int[] arrShopRelic = single.savShopRelic.ToArray();
 
         Restart();

@@ -84,6 +84,17 @@ public abstract class GameTest
         return listCard;
     }
 
+    protected static void WinStage()
+    {
+        for (float time = 0f; time < 20f && !Scene.mngBattle.objWinUI.activeSelf; time += 0.1f)
+        {
+            if (Scene.mngBattle.objBattleUI.activeSelf)
+                Monsters().FindAll(x => x.currHP > 0).ForEach(x => x.Damaged(9999));
+            Host.Run(0.1f);
+        }
+        Assert.True(Scene.mngBattle.objWinUI.activeSelf);
+    }
+
     protected static void KillAll()
     {
         foreach (StateMonster monster in Monsters())

@@ -100,6 +100,11 @@ public static class Scene
         btn.GameObject.Add(new ButtonClick.Data { target = target, state = state, onoff = false });
     }
 
+    static void Close(GameObject obj, GameObject window, params EventDelegate.Callback[] calls)
+    {
+        Switch(Button(obj, calls), window, false);
+    }
+
     static void Leave(GameObject obj, GameObject window, GameObject scene)
     {
         ButtonClick btn = Button(obj);
@@ -321,13 +326,9 @@ public static class Scene
         mngShop = Window("Shop").AddComponent<ShopManager>();
         Transform trnSlots = Make("Slots", mngShop.transform).transform;
         string[] nameSlots = { "Jem100", "Jem200", "Jem500", "Jem1000", "Jem2000", "Jem4000", "Jem8000", "Tear2000", "Tear4000",
-            "Tear12000", "Tear20000", "SetRed", "SetGreen", "SetBlue", "Random", "Relic" };
+            "Tear12000", "Tear20000", "SetRed", "SetGreen", "SetBlue", "Random" };
         foreach (string name in nameSlots)
-        {
-            GameObject objSlot = Make(name, trnSlots);
-            objSlot.transform.GetChild(1).GetComponent<UI2DSprite>().sprite2D = new Sprite { name = name };
-            Button(objSlot, mngShop.ClickSlot);
-        }
+            ShopSlot(name, trnSlots);
         mngShop.objWindow = Make("BuyWindow", mngShop.transform, false);
         mngShop.objWindow.transform.GetChild(0).GetComponent<UI2DSprite>();
         mngShop.objWindow.transform.GetChild(1).GetComponent<UILabel>();
@@ -343,6 +344,7 @@ public static class Scene
             Button(Make("Choice", Children(trnChoice, 3)), mngShop.ChioceRelic);
         }
         mngShop.trnRelicsBuy = Make("RelicsBuy", mngShop.transform).transform;
+        ShopSlot("Relic", mngShop.trnRelicsBuy);
         Button(Make("RelicTab", mngShop.transform), mngShop.SetRelicsTap);
         Button(Make("Restore", mngShop.transform), iap.RestorePurchase);
         mngShop.iap = iap;
@@ -389,6 +391,13 @@ public static class Scene
             Button(Make(call.Method.Name, mngSetting.transform), call);
     }
 
+    static void ShopSlot(string name, Transform parent)
+    {
+        GameObject objSlot = Make(name, parent);
+        objSlot.transform.GetChild(1).GetComponent<UI2DSprite>().sprite2D = new Sprite { name = name };
+        Button(objSlot, mngShop.ClickSlot);
+    }
+
     static Transform Quests(string name, int count, EventDelegate.Callback reward)
     {
         Transform trnQuests = Make(name, mngQuest.transform).transform;
@@ -428,7 +437,9 @@ public static class Scene
         Button(Make("Confirm", mngDeck.winUlockDeckSlot.transform), mngDeck.UnlockDeckSlot);
         mngDeck.winOverCount = Make("OverCount", mngDeck.transform, false);
         mngDeck.txtDeckName = Add<UILabel>("DeckName", mngDeck.transform);
-        Button(Make("NameEdit", mngDeck.transform), mngDeck.OnDeckNameEdit);
+        GameObject objNameEdit = Make("NameEdit", mngDeck.transform);
+        Button(objNameEdit, mngDeck.OnDeckNameEdit);
+        Switch(Button(mngDeck.txtDeckName.gameObject), objNameEdit, true);
         mngDeck.txtPage = Add<UILabel>("Page", mngDeck.transform);
         Button(Make("Up", mngDeck.transform), mngDeck.UpPage);
         Button(Make("Down", mngDeck.transform), mngDeck.DownPage);
@@ -606,9 +617,9 @@ public static class Scene
         mngBattle.objMemoryGeneral = Make("MemoryGeneral", trnBattle, false);
         Button(mngBattle.objMemoryCore, mngBattle.ClickMemory);
         Button(mngBattle.objMemoryGeneral, mngBattle.ClickMemory);
-        mngBattle.btnEpilogue = Make("Epilogue", trnBattle, false).transform;
+        mngBattle.btnEpilogue = Make("Epilogue", mngBattle.objWinUI.transform, false).transform;
         Leave(mngBattle.btnEpilogue.gameObject, mngBattle.objWinUI, scnEpilogue.gameObject);
-        mngBattle.btnNormal = Children(Make("Normal", trnBattle, false).transform, 3);
+        mngBattle.btnNormal = Children(Make("Normal", mngBattle.objWinUI.transform, false).transform, 3);
         Leave(mngBattle.btnNormal.GetChild(0).gameObject, mngBattle.objWinUI, mngLobby.gameObject);
         Switch(Button(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.PlayNextStage, mngToken.SetToken), mngBattle.objWinUI, false);
         mngBattle.scnLobby = Make("Upgrade", trnRoot, false).transform;
@@ -622,6 +633,7 @@ public static class Scene
         mngBattle.trnInfo = Make("Info", trnBattle, false).transform;
         Children(mngBattle.trnInfo.GetChild(0), 3);
         Children(mngBattle.trnInfo.GetChild(1).GetChild(2), 6);
+        Close(mngBattle.trnInfo.gameObject, mngBattle.trnInfo.gameObject);
 
         neo = Make("Neo", trnBattle).AddComponent<StateCharacter>();
         neo.tag = "Character";
