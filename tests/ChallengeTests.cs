@@ -7,8 +7,11 @@ public class ChallengeTests : GameTest
     {
         PlayerPrefs.SetInt("ChallengeStage", stage);
         Singleton.Instance.savDeckC = Cards(0, 30);
-        O.N(Scene.mngChallenge.gameObject);
-        Scene.mngChallenge.EntryChallengeStage();
+        Singleton.Instance.cntJem = 5;
+        EnterLobby();
+        Click(Scene.MenuButton("Challenge"));
+        Click(Scene.mngChallenge.windows.GetChild(0).GetChild(1).gameObject);
+        Click(Scene.mngChallenge.btnStart.gameObject);
         RunUntil(() => Scene.mngBattle.objBattleUI.activeSelf, 20f);
     }
 
@@ -17,29 +20,56 @@ public class ChallengeTests : GameTest
     {
         Singleton single = Singleton.Instance;
         single.cntJem = 15;
-        Click(Scene.MenuButton("Challenge"));
+        EnterLobby();
+        GameObject objChallenge = Scene.MenuButton("Challenge");
+        Transform trnSaved = Scene.mngChallenge.windows.GetChild(0);
+        Transform trnFee = Scene.mngChallenge.windows.GetChild(1);
+        Click(objChallenge);
         Assert.Equal("Best Score : 0", Scene.mngChallenge.txtBestScore.text);
-        Assert.True(Scene.mngChallenge.windows.GetChild(1).gameObject.activeSelf);
-        Scene.mngChallenge.EnterNewStage();
+        Assert.True(trnFee.gameObject.activeSelf);
+        Assert.False(trnSaved.gameObject.activeSelf);
+        Click(trnFee.GetChild(1).gameObject);
+        Assert.False(trnFee.gameObject.activeSelf);
+        Click(objChallenge);
+        Click(trnFee.GetChild(0).gameObject);
         Assert.Equal(15, single.cntJem);
         Assert.False(Scene.mngChallenge.scnMakeDeck.gameObject.activeSelf);
         single.cntJem = 25;
-        Scene.mngChallenge.EnterNewStage();
+        Click(objChallenge);
+        Click(trnFee.GetChild(0).gameObject);
         Assert.Equal(5, single.cntJem);
         Assert.Equal(1, PlayerPrefs.GetInt("ChallengeStage"));
         Assert.True(Scene.mngChallenge.scnMakeDeck.gameObject.activeSelf);
-        Assert.Equal("0/30", Scene.mngChallenge.txtDeckCount.text);
+        Assert.False(trnFee.gameObject.activeSelf);
+        Click(Scene.mngChallenge.trnChioce.GetChild(0).gameObject);
+        Assert.Equal("1/30", Scene.mngChallenge.txtDeckCount.text);
 
-        O.FF(Scene.mngChallenge.scnMakeDeck);
-        Click(Scene.MenuButton("Challenge"));
-        Assert.True(Scene.mngChallenge.windows.GetChild(0).gameObject.activeSelf);
+        Restart();
+        single = Singleton.Instance;
+        EnterLobby();
+        objChallenge = Scene.MenuButton("Challenge");
+        trnSaved = Scene.mngChallenge.windows.GetChild(0);
+        Click(objChallenge);
+        Assert.True(trnSaved.gameObject.activeSelf);
+        Assert.False(Scene.mngChallenge.windows.GetChild(1).gameObject.activeSelf);
         single.cntJem = 4;
-        Scene.mngChallenge.LoadChallengeStage();
+        Click(trnSaved.GetChild(1).gameObject);
         Assert.False(Scene.mngChallenge.scnMakeDeck.gameObject.activeSelf);
         single.cntJem = 5;
-        Scene.mngChallenge.LoadChallengeStage();
+        Click(objChallenge);
+        Click(trnSaved.GetChild(1).gameObject);
         Assert.Equal(0, single.cntJem);
         Assert.True(Scene.mngChallenge.scnMakeDeck.gameObject.activeSelf);
+        Assert.Equal("1/30", Scene.mngChallenge.txtDeckCount.text);
+
+        Restart();
+        Singleton.Instance.cntJem = 20;
+        EnterLobby();
+        Click(Scene.MenuButton("Challenge"));
+        Click(Scene.mngChallenge.windows.GetChild(0).GetChild(0).gameObject);
+        Assert.Equal(0, Singleton.Instance.cntJem);
+        Assert.False(Scene.mngChallenge.windows.GetChild(0).gameObject.activeSelf);
+        Assert.Equal("0/30", Scene.mngChallenge.txtDeckCount.text);
     }
 
     [Fact]
@@ -47,8 +77,9 @@ public class ChallengeTests : GameTest
     {
         Singleton single = Singleton.Instance;
         single.cntJem = 20;
-        O.N(Scene.mngChallenge.gameObject);
-        Scene.mngChallenge.EnterNewStage();
+        EnterLobby();
+        Click(Scene.MenuButton("Challenge"));
+        Click(Scene.mngChallenge.windows.GetChild(1).GetChild(0).gameObject);
         Transform trnChoice = Scene.mngChallenge.trnChioce;
         Assert.True(trnChoice.gameObject.activeSelf);
         Assert.NotEqual(string.Empty, Text(trnChoice.GetChild(0).GetChild(1)));
@@ -119,5 +150,8 @@ public class ChallengeTests : GameTest
         Click(Scene.mngBattle.objEndChallenge.transform.GetChild(2).gameObject);
         Assert.False(Scene.mngBattle.gameObject.activeSelf);
         Assert.True(Singleton.Instance.scnLobby.activeSelf);
+        Click(Scene.MenuButton("Challenge"));
+        Assert.True(Scene.mngChallenge.windows.GetChild(1).gameObject.activeSelf);
+        Assert.False(Scene.mngChallenge.windows.GetChild(0).gameObject.activeSelf);
     }
 }

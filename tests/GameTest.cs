@@ -26,6 +26,12 @@ public abstract class GameTest
         obj.SendMessage("OnClick");
     }
 
+    protected static void EnterLobby()
+    {
+        PlayerPrefs.SetInt("Tutorial", 1);
+        Click(Scene.objTitle);
+    }
+
     protected static string Text(Transform trn)
     {
         return trn.GetComponent<UILabel>().text;

@@ -363,8 +363,12 @@ public static class Scene
         mngChallenge.trnInfo = new Transform[] { Make("InfoEn", mngChallenge.transform).transform, Make("InfoKr", mngChallenge.transform).transform, Make("InfoJp", mngChallenge.transform).transform };
         mngChallenge.text = Labels(Make("Texts", mngChallenge.transform).transform, 8).ToArray();
         mngChallenge.windows = Make("Windows", mngChallenge.transform).transform;
-        Button(Make("Resume", mngChallenge.windows, false), mngChallenge.LoadChallengeStage);
-        Button(Make("New", mngChallenge.windows, false), mngChallenge.EnterNewStage);
+        GameObject objSaved = Make("Saved", mngChallenge.windows, false);
+        Close(Make("PlayNew", objSaved.transform), objSaved, mngChallenge.EnterNewStage);
+        Close(Make("Resume", objSaved.transform), objSaved, mngChallenge.LoadChallengeStage);
+        GameObject objFee = Make("Fee", mngChallenge.windows, false);
+        Close(Make("Enter", objFee.transform), objFee, mngChallenge.EnterNewStage);
+        Close(Make("Cancel", objFee.transform), objFee);
         mngChallenge.txtBestStage = Add<UILabel>("BestStage", mngChallenge.transform);
         mngChallenge.txtBestScore = Add<UILabel>("BestScore", mngChallenge.transform);
         mngChallenge.scnMakeDeck = Make("MakeDeck", mngChallenge.transform, false).transform;
