@@ -46,7 +46,7 @@ public class BattleTests : GameTest
         listMonster[0].nowPattern = 0;
         listMonster[1].nowPattern = 1;
         int atk = listMonster[0].baseAtk;
-        Scene.mngBattle.ClickEndTurnButton();
+        Click(Scene.mngBattle.twnTurnButton.gameObject);
         Assert.False(Scene.mngBattle.isCharacterTurn);
         Host.Run(0.5f);
         Assert.Empty(Hand());
@@ -111,13 +111,19 @@ public class BattleTests : GameTest
         Assert.Equal("Get Memory Fragment 1", Scene.mngBattle.txtMemory.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Qday1"));
 
+        Click(Scene.mngBattle.objMemoryGeneral);
+        Host.Run(3f);
+        Assert.Equal(0, single.numMemory);
+        Click(single.imgMemory_a.gameObject);
+        Host.Run(1f);
+        Assert.True(Scene.mngBattle.objWinUI.activeSelf);
         Click(Scene.mngBattle.btnNormal.GetChild(2).gameObject);
         Assert.Equal(2, single.currStage);
         Assert.Equal(9, TokenManager.cntToken);
     }
 
     [Fact]
-    public void BossFirstClearGivesAnAngelAndAReplayOnlyTheWinWindow()
+    public void BossFirstClearGivesAnAngelAndAnUpgradeAndAReplayOnlyTheWinWindow()
     {
         Singleton single = Singleton.Instance;
         single.maxStage = 5;
@@ -129,17 +135,35 @@ public class BattleTests : GameTest
         Assert.True(Scene.mngBattle.objMemoryCore.activeSelf);
         Assert.Equal("Get kindness of angel", Scene.mngBattle.txtMemory2.text);
 
-        O.FF(Scene.mngBattle.gameObject);
-        O.FF(Scene.mngBattle.objMemoryCore);
+        Click(Scene.mngBattle.objMemoryCore);
+        Host.Run(3f);
+        Assert.Equal(4, single.numMemory);
+        Click(single.imgMemory_a.gameObject);
+        Host.Run(1f);
+        Assert.True(Scene.mngBattle.eftUpgrade.gameObject.activeSelf);
+        Host.Run(10f);
+        Assert.True(Scene.mngBattle.scnLobby.GetChild(7).GetChild(0).gameObject.activeSelf);
+        Assert.True(single.scnLobby.activeSelf);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
+
+        Click(Scene.MenuButton("Status"));
+        Click(Scene.mngStatus.trnChapterButtons.GetChild(0).gameObject);
+        Click(Scene.mngStatus.trnMemories.GetChild(4).gameObject);
+        Host.Run(3f);
+        Click(single.imgMemory_a.gameObject);
+        Host.Run(1f);
+        Assert.False(single.trnMemory.gameObject.activeSelf);
+
         StartBattle(5);
         KillAll();
         Host.Run(4f);
         Assert.Equal(6, single.maxStage);
         Assert.True(Scene.mngBattle.objWinUI.activeSelf);
         Assert.False(Scene.mngBattle.objMemoryCore.activeSelf);
-        Click(Scene.mngBattle.btnNormal.GetChild(2).gameObject);
+        Click(Scene.mngBattle.btnNormal.GetChild(0).gameObject);
         Assert.False(Scene.mngBattle.objWinUI.activeSelf);
-        Assert.Equal(6, single.currStage);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
+        Assert.True(single.scnLobby.activeSelf);
     }
 
     [Fact]
@@ -203,6 +227,7 @@ public class BattleTests : GameTest
     public void RelicsApplyTheirStartTurnAndUseCardEffects()
     {
         Singleton single = Singleton.Instance;
+        EnterLobby();
         single.savEquipRelic[0] = 0;
         single.savEquipRelic[1] = 17;
         single.savEquipRelic[2] = 27;
@@ -222,7 +247,7 @@ public class BattleTests : GameTest
         Assert.Equal(hp - 5, monster.currHP);
 
         StateCharacter.currHP = 70;
-        Scene.mngBattle.ClickEndTurnButton();
+        Click(Scene.mngBattle.twnTurnButton.gameObject);
         RunUntil(() => Scene.mngBattle.isCharacterTurn && Hand().Count == 5, 10f);
         Assert.Equal(4, StateCharacter.currCost);
     }

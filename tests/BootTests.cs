@@ -77,7 +77,7 @@ public class BootTests : GameTest
     {
         Singleton single = Singleton.Instance;
         O.N(single.scnTestMode);
-        single.ClickTitle();
+        Click(Scene.objTitle);
         for (int i = 0; i < single.scnTestMode.transform.childCount; i++)
             Assert.True(single.scnTestMode.transform.GetChild(i).gameObject.activeSelf);
         Assert.False(single.scnProlog.activeSelf);

@@ -77,6 +77,8 @@ public class CollectionTests : GameTest
     public void LanguageButtonsSwitchLabelsColumnsTutorialAndEffectList()
     {
         Transform trnTutorial = Scene.mngLanguage.trnTutorial;
+        EnterLobby();
+        Click(Scene.MenuButton("Help"));
         Click(Scene.mngLanguage.btnLanguage[1].gameObject);
         Assert.Equal("상점", Scene.mngLanguage.texts[16].text);
         Assert.Equal("info", SetLanguage.infoLanguage);
@@ -160,37 +162,6 @@ public class CollectionTests : GameTest
     }
 
     [Fact]
-    public void ClosingAStagesMemoryOpensTheWinWindowOrAfterABossUpgrades()
-    {
-        Singleton single = Singleton.Instance;
-        single.currStage = 3;
-        O.N(Scene.mngBattle.gameObject);
-        Click(Scene.mngBattle.objMemoryGeneral);
-        Host.Run(2f);
-        Assert.Equal(2, single.numMemory);
-        single.ExitMemory();
-        Host.Run(1f);
-        Assert.True(Scene.mngBattle.objWinUI.activeSelf);
-        Click(Scene.mngBattle.btnNormal.GetChild(0).gameObject);
-        Assert.False(Scene.mngBattle.objWinUI.activeSelf);
-        Assert.False(Scene.mngBattle.gameObject.activeSelf);
-        Assert.True(single.scnLobby.activeSelf);
-        Click(Scene.MenuButton("Battle"));
-
-        single.currStage = 5;
-        single.maxStage = 6;
-        Click(Scene.mngBattle.objMemoryCore);
-        Host.Run(2f);
-        single.ExitMemory();
-        Host.Run(1f);
-        Assert.True(Scene.mngBattle.eftUpgrade.gameObject.activeSelf);
-        Host.Run(10f);
-        Assert.True(Scene.mngBattle.scnLobby.GetChild(7).GetChild(0).gameObject.activeSelf);
-        Assert.True(single.scnLobby.activeSelf);
-        Assert.False(Scene.mngBattle.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void DeckScreenPagesByEightAndShowsTheSelectedDeck()
     {
         Singleton single = Singleton.Instance;
@@ -201,15 +172,15 @@ public class CollectionTests : GameTest
         O.N(mngDeck.gameObject);
         Assert.Equal("1 - 3", mngDeck.txtPage.text);
         Assert.Equal("Strike", Text(mngDeck.trnCradList.GetChild(0).GetChild(1)));
-        mngDeck.UpPage();
+        Click(mngDeck.transform.GetChild(10).gameObject);
         Assert.Equal("2 - 3", mngDeck.txtPage.text);
         Assert.Equal("Poison Dart", Text(mngDeck.trnCradList.GetChild(0).GetChild(1)));
         Assert.Equal("x3", Text(mngDeck.trnCradList.GetChild(0).GetChild(4)));
-        mngDeck.UpPage();
-        mngDeck.UpPage();
+        Click(mngDeck.transform.GetChild(10).gameObject);
+        Click(mngDeck.transform.GetChild(10).gameObject);
         Assert.Equal("3 - 3", mngDeck.txtPage.text);
         Assert.False(mngDeck.trnCradList.GetChild(7).gameObject.activeSelf);
-        mngDeck.DownPage();
+        Click(mngDeck.transform.GetChild(11).gameObject);
         Assert.Equal("2 - 3", mngDeck.txtPage.text);
 
         Assert.Equal("20/30", mngDeck.txtDeckCount.text);
@@ -310,10 +281,10 @@ public class CollectionTests : GameTest
         Click(mngAngel.imgSlot1.gameObject);
         Assert.True(mngAngel.winUnlockTear.activeSelf);
         Assert.Equal("1000 need to", Text(mngAngel.winUnlockTear.transform.GetChild(0)));
-        mngAngel.UnlockSlot();
+        Click(mngAngel.winUnlockTear.transform.GetChild(2).gameObject);
         Assert.False(single.savCountRelic[0]);
         single.cntTear = 1200;
-        mngAngel.UnlockSlot();
+        Click(mngAngel.winUnlockTear.transform.GetChild(2).gameObject);
         Assert.True(single.savCountRelic[0]);
         Assert.Equal(200, single.cntTear);
         Assert.False(mngAngel.winUnlockTear.activeSelf);
@@ -321,7 +292,7 @@ public class CollectionTests : GameTest
 
         Click(mngAngel.imgSlot2.gameObject);
         Assert.True(mngAngel.winUnlockJem.activeSelf);
-        mngAngel.UnlockSlot();
+        Click(mngAngel.winUnlockJem.transform.GetChild(2).gameObject);
         Assert.True(single.savCountRelic[1]);
         Assert.Equal(0, single.cntJem);
     }

@@ -117,7 +117,8 @@ public class EconomyTests : GameTest
     {
         Singleton single = Singleton.Instance;
         Transform trnCheat = single.scnTestMode.transform;
-        O.N(single.scnLobby);
+        O.N(single.scnTestMode);
+        Click(Scene.objTitle);
         Click(trnCheat.GetChild(0).gameObject);
         Assert.Equal(6, single.maxStage);
         Assert.Equal(2, single.savCountAngel);

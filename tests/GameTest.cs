@@ -23,6 +23,9 @@ public abstract class GameTest
 
     protected static void Click(GameObject obj)
     {
+        Assert.True(obj.activeInHierarchy, obj.name + " is hidden");
+        Collider2D col;
+        Assert.False(obj.TryGetComponent(out col) && !col.enabled, obj.name + " can't be tapped");
         obj.SendMessage("OnClick");
     }
 
@@ -47,6 +50,8 @@ public abstract class GameTest
     protected static void StartBattle(int stage)
     {
         Singleton.Instance.currStage = stage;
+        if (!Singleton.Instance.scnLobby.activeSelf)
+            EnterLobby();
         Click(Scene.MenuButton("Battle"));
         RunUntil(() => Scene.mngBattle.objBattleUI.activeSelf, 20f);
         RunUntil(() => !Scene.neo.trnFrize.gameObject.activeSelf && Hand().Count > 0, 5f);

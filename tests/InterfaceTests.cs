@@ -135,6 +135,8 @@ public class InterfaceTests : GameTest
             File.Delete(path);
         Singleton.Instance.cntTear = 700;
         Singleton.Instance.SetState();
+        EnterLobby();
+        Click(Scene.MenuButton("Setting"));
         Click(Scene.mngSetting.transform.GetChild(8).gameObject);
         Assert.Contains("i\tTear\t700", File.ReadAllLines(path));
     }

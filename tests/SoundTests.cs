@@ -6,6 +6,8 @@ public class SoundTests : GameTest
     [Fact]
     public void SettingSwitchesSetVolumesAndScriptLabels()
     {
+        EnterLobby();
+        Click(Scene.MenuButton("Setting"));
         for (int i = 1; i < 8; i += 2)
             Click(Scene.mngSetting.transform.GetChild(i).gameObject);
         Assert.Equal(0f, Scene.mngSound.sndBGM.volume);
@@ -32,6 +34,7 @@ public class SoundTests : GameTest
         Assert.Same(Scene.mngSound.listBGM[(int)SoundManager.bgm.Boss], Scene.mngSound.sndBGM.clip);
         Assert.True(Scene.mngSound.sndBGM.enabled);
 
+        EnterLobby();
         Click(Scene.MenuButton("Shop"));
         Assert.Equal("Menu1", Scene.mngSound.sndSFX.audioClip.name);
 

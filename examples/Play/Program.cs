@@ -70,7 +70,7 @@ public static class Program
             {
                 PlayHand();
                 Console.WriteLine("Neo " + NeoHP() + " ends the turn.");
-                mngBattle.ClickEndTurnButton();
+                mngBattle.twnTurnButton.gameObject.SendMessage("OnClick");
             }
         }
     }

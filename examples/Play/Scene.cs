@@ -146,8 +146,8 @@ public static class Scene
         single.trnMemory = Window("Memory").transform;
         single.trnMemory.gameObject.AddComponent<ChangeBGM>();
         single.imgMemory_a = Add<UI2DSprite>("ImageA", single.trnMemory);
-        single.imgMemory_a.gameObject.AddComponent<TweenAlpha>();
-        single.imgMemory_a.gameObject.AddComponent<BoxCollider2D>();
+        BoxCollider2D colMemory = single.imgMemory_a.gameObject.AddComponent<BoxCollider2D>();
+        single.imgMemory_a.gameObject.AddComponent<TweenAlpha>().onFinished.Add(new EventDelegate(() => colMemory.enabled = true));
         Button(single.imgMemory_a.gameObject, single.ExitMemory);
         single.imgMemory_b = Add<UI2DSprite>("ImageB", single.trnMemory);
         single.txtMemory = Add<UILabel>("Text", single.trnMemory);
