@@ -301,6 +301,7 @@ public class EconomyTests : GameTest
             single.savRelics.Add(i);
         PlayerPrefs.SetInt("Tutorial", 1);
         O.N(Scene.mngShop.gameObject);
+        Click(Scene.mngShop.transform.GetChild(5).gameObject);
         Buy("Relic");
         Assert.Equal(100, single.cntJem);
         Assert.Equal(3, single.savShopRelic.FindAll(x => x >= 10).Count);
@@ -311,6 +312,7 @@ public class EconomyTests : GameTest
         Restart();
         single = Singleton.Instance;
         O.N(Scene.mngShop.gameObject);
+        Assert.False(Scene.mngShop.trnRelicsBuy.gameObject.activeSelf);
         Click(Scene.mngShop.transform.GetChild(5).gameObject);
         Assert.Equal(arrShopRelic, single.savShopRelic.ToArray());
         Assert.True(Scene.mngShop.trnRelicsChoice.gameObject.activeSelf);

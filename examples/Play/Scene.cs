@@ -343,7 +343,7 @@ public static class Scene
             Labels(trnChoice, 2);
             Button(Make("Choice", Children(trnChoice, 3)), mngShop.ChioceRelic);
         }
-        mngShop.trnRelicsBuy = Make("RelicsBuy", mngShop.transform).transform;
+        mngShop.trnRelicsBuy = Make("RelicsBuy", mngShop.transform, false).transform;
         ShopSlot("Relic", mngShop.trnRelicsBuy);
         Button(Make("RelicTab", mngShop.transform), mngShop.SetRelicsTap);
         Button(Make("Restore", mngShop.transform), iap.RestorePurchase);
