@@ -276,7 +276,7 @@ public static class Scene
             for (int j = 0; j < i + 2; j++)
             {
                 GameObject objBerry = Make("Berry" + j, trnBerry);
-                Switch(Button(objBerry, mngLobby.AddTear), objBerry, false);
+                Close(objBerry, objBerry, mngLobby.AddTear);
             }
         }
         mngLobby.imgNeo = Make("Neo", mngLobby.transform).transform;
@@ -613,7 +613,7 @@ public static class Scene
         mngBattle.btnRebirth1 = Make("Rebirth", trnBattle, false);
         mngBattle.trnViewCard = Make("ViewCard", trnBattle, false).transform;
         mngBattle.trnViewCard.GetChild(0).GetComponent<BoxCollider2D>();
-        Switch(Button(mngBattle.trnViewCard.GetChild(0).gameObject), mngBattle.trnViewCard.gameObject, false);
+        Close(mngBattle.trnViewCard.GetChild(0).gameObject, mngBattle.trnViewCard.gameObject);
         mngBattle.trnViewCard.GetChild(1).GetComponent<UIPanel>();
         for (int i = 0; i < 40; i++)
             Button(Add<StateCard>(i.ToString(), mngBattle.trnViewCard.GetChild(1), false).gameObject, mngBattle.ClickViewCard);
@@ -625,7 +625,7 @@ public static class Scene
         Leave(mngBattle.btnEpilogue.gameObject, mngBattle.objWinUI, scnEpilogue.gameObject);
         mngBattle.btnNormal = Children(Make("Normal", mngBattle.objWinUI.transform, false).transform, 3);
         Leave(mngBattle.btnNormal.GetChild(0).gameObject, mngBattle.objWinUI, mngLobby.gameObject);
-        Switch(Button(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.PlayNextStage, mngToken.SetToken), mngBattle.objWinUI, false);
+        Close(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.objWinUI, mngBattle.PlayNextStage, mngToken.SetToken);
         mngBattle.scnLobby = Make("Upgrade", trnRoot, false).transform;
         Children(mngBattle.scnLobby, 8);
         Children(mngBattle.scnLobby.GetChild(7), 6);
