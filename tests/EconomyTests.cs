@@ -155,6 +155,7 @@ public class EconomyTests : GameTest
         Assert.False(objNext.activeInHierarchy);
         WinStage();
         Click(objNext);
+        Assert.False(Scene.mngBattle.objWinUI.activeSelf);
         Assert.Equal(9, TokenManager.cntToken);
         Assert.Equal(9, PlayerPrefs.GetInt("Token"));
         Assert.False(Scene.mngToken.trnToken.GetChild(9).gameObject.activeSelf);
@@ -166,7 +167,12 @@ public class EconomyTests : GameTest
         TokenManager.cntToken = 0;
         WinStage();
         Click(objNext);
+        Assert.Equal(0, TokenManager.cntToken);
         Assert.Equal(6, Singleton.Instance.currStage);
+        Assert.True(objNext.activeInHierarchy);
+        Click(Scene.mngBattle.btnNormal.GetChild(0).gameObject);
+        Assert.True(Scene.mngLobby.gameObject.activeSelf);
+        Assert.False(Scene.mngBattle.gameObject.activeSelf);
     }
 
     [Fact]

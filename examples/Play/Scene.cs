@@ -625,7 +625,10 @@ public static class Scene
         Leave(mngBattle.btnEpilogue.gameObject, mngBattle.objWinUI, scnEpilogue.gameObject);
         mngBattle.btnNormal = Children(Make("Normal", mngBattle.objWinUI.transform, false).transform, 3);
         Leave(mngBattle.btnNormal.GetChild(0).gameObject, mngBattle.objWinUI, mngLobby.gameObject);
-        Close(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.objWinUI, mngBattle.PlayNextStage, mngToken.SetToken);
+        Button(mngBattle.btnNormal.GetChild(2).gameObject, mngBattle.PlayNextStage, mngToken.SetToken);
+        ButtonClick btnBattle = Button(mngBattle.gameObject);
+        btnBattle.Button_Check = false;
+        Switch(btnBattle, mngBattle.objWinUI, false);
         mngBattle.scnLobby = Make("Upgrade", trnRoot, false).transform;
         Children(mngBattle.scnLobby, 8);
         Children(mngBattle.scnLobby.GetChild(7), 6);
