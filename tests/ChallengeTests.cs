@@ -139,9 +139,13 @@ public class ChallengeTests : GameTest
         PlayerPrefs.SetInt("ChallengeScore", 55);
         EnterChallenge(3);
         Assert.Equal("40/150", Text(Scene.neo.transform.GetChild(1).GetChild(0)));
+        RunUntil(() => Hand().Count == 5, 5f);
         Scene.neo.Damaged(9999);
         Host.Run(0.1f);
         Assert.True(Scene.mngBattle.objEndChallenge.activeSelf);
+        Assert.False(Scene.mngBattle.twnTurnButton.gameObject.activeInHierarchy);
+        Assert.False(Hand()[0].gameObject.activeInHierarchy);
+        Assert.False(Scene.neo.trnSkill.GetChild(0).gameObject.activeInHierarchy);
         Assert.Equal("Stage 3", Text(Scene.mngBattle.objEndChallenge.transform.GetChild(0).GetChild(0)));
         Assert.Equal("Score : 55", Text(Scene.mngBattle.objEndChallenge.transform.GetChild(1).GetChild(0)));
         Assert.False(PlayerPrefs.HasKey("ChallengeStage"));

@@ -81,6 +81,7 @@ public abstract class GameTest
 
     protected static void Play(StateCard card, Component target)
     {
+        Assert.True(card.gameObject.activeInHierarchy, card.name + " is hidden");
         card.gameObject.SendMessage("OnPress", true);
         card.gameObject.SendMessage("OnDrag", new Vector2(0f, 200f));
         Scene.cardCursor.gameObject.SendMessage("OnTriggerStay2D", target.GetComponent<Collider2D>());

@@ -576,7 +576,7 @@ public static class Scene
         mngBattle.twnBattleStart.onFinished.Add(new EventDelegate(mngBattle.StartTurn));
         mngBattle.twnBattleEnd = Add<TweenPosition>("BattleEnd", trnBattle);
         mngBattle.twnNextBattle = Add<TweenPosition>("NextBattle", trnBattle);
-        mngBattle.twnTurnButton = Add<TweenPosition>("EndTurn", trnBattle);
+        mngBattle.twnTurnButton = Add<TweenPosition>("EndTurn", mngBattle.objBattleUI.transform);
         Button(mngBattle.twnTurnButton.gameObject, mngBattle.ClickEndTurnButton);
         mngBattle.objSelect = Make("Select", trnBattle, false);
         Children(mngBattle.objSelect.transform, 6);
@@ -659,7 +659,7 @@ public static class Scene
         neo.txtUsedCardCount = Add<UILabel>("UsedCount", trnBattle);
         Button(neo.imgDeck.gameObject, mngBattle.ClickDeckView);
         Button(neo.txtUsedCardCount.gameObject, mngBattle.ClickDeckView3);
-        neo.trnSkill = Make("Skills", trnBattle).transform;
+        neo.trnSkill = Make("Skills", mngBattle.objBattleUI.transform).transform;
         for (int i = 0; i < 3; i++)
             Button(Make(i.ToString(), neo.trnSkill), neo.UseSkill);
         neo.eftSkill = Make("SkillEffect", trnBattle, false).transform;
@@ -675,7 +675,7 @@ public static class Scene
         cardCursor.trnLockOn = Make("LockOn", trnBattle).transform;
         for (int i = 0; i < 3; i++)
             Add<UI2DSprite>(i.ToString(), cardCursor.trnLockOn, false);
-        objHand = Make("Hand", trnBattle);
+        objHand = Make("Hand", mngBattle.objBattleUI.transform);
         objHand.AddComponent<BoxCollider2D>();
         neo.trnCards = Make("Cards", objHand.transform).transform;
         for (int i = 0; i < 10; i++)
