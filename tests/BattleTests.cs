@@ -155,8 +155,7 @@ public class BattleTests : GameTest
         Assert.False(single.trnMemory.gameObject.activeSelf);
 
         StartBattle(5);
-        KillAll();
-        Host.Run(4f);
+        WinStage();
         Assert.Equal(6, single.maxStage);
         Assert.True(Scene.mngBattle.objWinUI.activeSelf);
         Assert.False(Scene.mngBattle.objMemoryCore.activeSelf);

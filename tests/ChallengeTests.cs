@@ -65,10 +65,11 @@ public class ChallengeTests : GameTest
         Restart();
         Singleton.Instance.cntJem = 20;
         EnterLobby();
+        trnSaved = Scene.mngChallenge.windows.GetChild(0);
         Click(Scene.MenuButton("Challenge"));
-        Click(Scene.mngChallenge.windows.GetChild(0).GetChild(0).gameObject);
+        Click(trnSaved.GetChild(0).gameObject);
         Assert.Equal(0, Singleton.Instance.cntJem);
-        Assert.False(Scene.mngChallenge.windows.GetChild(0).gameObject.activeSelf);
+        Assert.False(trnSaved.gameObject.activeSelf);
         Assert.Equal("0/30", Scene.mngChallenge.txtDeckCount.text);
     }
 
