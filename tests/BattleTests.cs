@@ -30,6 +30,8 @@ public class BattleTests : GameTest
         Assert.Equal(7, BattleManager.numMonster);
         Assert.Same(Scene.mngBattle.trnBoss, Scene.mngBattle.trnMonsters);
         Assert.Single(Monsters());
+        Assert.True(Monsters()[0].transform.GetChild(3).GetChild(0).gameObject.activeSelf);
+        Assert.Equal("3", Text(Monsters()[0].transform.GetChild(3).GetChild(0).GetChild(0)));
         Assert.Same(Scene.mngBattle.imgBacground1[7], Scene.mngBattle.trnBackground.GetChild(0).GetComponent<UI2DSprite>().sprite2D);
         Scene.neo.Damaged(9999);
         Host.Run(2.5f);
@@ -87,17 +89,24 @@ public class BattleTests : GameTest
         Scene.neo.Damaged(10);
         Assert.Equal(146, StateCharacter.currHP);
         Assert.Equal(0, Scene.neo.currArmor);
+
+        monster.nowPattern = 2;
+        monster.StartTurn();
+        Assert.Equal(146 - monster.baseAtk, StateCharacter.currHP);
     }
 
     [Fact]
     public void ClearingAStageKeepsItsRewardsRaisesTheStageAndWinsAMemory()
     {
         Singleton single = Singleton.Instance;
+        EnterLobby();
+        single.savEquipRelic[0] = 35;
         StartBattle(1);
         int cntMonster = Monsters().Count;
         KillAll();
         Host.Run(1.2f);
         Assert.Equal(25 / cntMonster * cntMonster, BattleManager.cntGetTear);
+        Assert.False(PlayerPrefs.HasKey("ChallengeScore"));
         Assert.Equal(BattleManager.cntGetTear.ToString(), Scene.mngBattle.txtGetTear.text);
         RunUntil(() => Monsters().Count > 0 && Scene.mngBattle.objBattleUI.activeSelf, 10f);
         KillAll();
@@ -248,6 +257,29 @@ public class BattleTests : GameTest
         StateCharacter.currHP = 70;
         Click(Scene.mngBattle.twnTurnButton.gameObject);
         RunUntil(() => Scene.mngBattle.isCharacterTurn && Hand().Count == 5, 10f);
+        Assert.Equal(4, StateCharacter.currCost);
+    }
+
+    [Fact]
+    public void UnbeatableSelfHitLeavesArmourGuardingAndEveryFifthCardGivesOneWill()
+    {
+        Singleton single = Singleton.Instance;
+        EnterLobby();
+        single.savEquipRelic[0] = 39;
+        single.savEquipRelic[1] = 28;
+        single.savEquipRelic[2] = 12;
+        single.savDeck1 = Cards(18, 20);
+        StartBattle(1);
+        Assert.Equal(6, Hand().Count);
+        Play(Hand()[0], Scene.neo);
+        Assert.Equal(150, StateCharacter.currHP);
+        Scene.neo.Damaged(Scene.neo.currArmor);
+        Assert.Equal(150, StateCharacter.currHP);
+
+        for (int i = 0; i < 4; i++)
+            Play(Hand()[0], Scene.neo);
+        Assert.Equal(4, StateCharacter.currCost);
+        Play(Hand()[0], Scene.neo);
         Assert.Equal(4, StateCharacter.currCost);
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,42 @@ public class CardTests : GameTest
         Play(Hand()[0], monster);
         Assert.Equal(5, Hand().Count);
         Assert.Equal(hp, monster.currHP);
+    }
+
+    [Fact]
+    public void CardDrawnIntoAFullHandStaysInTheDeck()
+    {
+        Singleton single = Singleton.Instance;
+        EnterLobby();
+        single.savEquipRelic[0] = 12;
+        single.savEquipRelic[1] = 42;
+        single.savEquipRelic[2] = 20;
+        single.savDeck1 = Cards(27, 20);
+        StartBattle(1);
+        Assert.Equal(8, Hand().Count);
+        for (int i = 0; i < 3; i++)
+        {
+            Play(Hand()[0], Scene.neo);
+            Host.Run(1f);
+        }
+        Assert.Equal(10, Hand().Count);
+        Assert.Equal(7, Scene.neo.currCard.Count);
+        Assert.Equal("7", Scene.neo.txtCurrCardCount.text);
+    }
+
+    [Fact]
+    public void NoCardIsDrawnAfterMeditationThisTurn()
+    {
+        List<int> listDeck = Cards(39, 10);
+        listDeck.AddRange(Cards(27, 10));
+        Singleton.Instance.savDeck1 = listDeck;
+        StartBattle(1);
+        Play(Hand().Find(x => x.numCard == 39), Scene.neo);
+        Host.Run(1f);
+        int cntHand = Hand().Count;
+        Play(Hand().Find(x => x.numCard == 27), Scene.neo);
+        Host.Run(1f);
+        Assert.Equal(cntHand - 1, Hand().Count);
     }
 
     [Fact]

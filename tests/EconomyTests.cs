@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -71,6 +72,21 @@ public class EconomyTests : GameTest
         Assert.Equal(120, StateCharacter.currHP);
         Assert.Equal(0, Singleton.Instance.cntSkill[2]);
         Assert.False(Scene.neo.trnSkill.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void CleanseSkillRemovesEveryHarmfulEffect()
+    {
+        Singleton.Instance.numSelectSkill = 1;
+        Singleton.Instance.cntSkill[1] = 1;
+        StartBattle(1);
+        Scene.neo.StartCoroutine(Scene.neo.AddBuff(104, 2));
+        Scene.neo.StartCoroutine(Scene.neo.AddBuff(105, 2));
+        Scene.neo.StartCoroutine(Scene.neo.AddBuff(100, 1));
+        Click(Scene.neo.trnSkill.GetChild(1).gameObject);
+        Assert.Equal(new List<int> { 100 }, Scene.neo.listBuff);
+        Assert.Equal(1f, Singleton.Instance.cntBuffAtk);
+        Assert.False(Scene.neo.transform.GetChild(3).GetChild(1).gameObject.activeSelf);
     }
 
     [Fact]

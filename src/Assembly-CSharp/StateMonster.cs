@@ -91,11 +91,12 @@ public class StateMonster : MonoBehaviour {
 	}
 
 	void AddFixBuff () {
-		listFixBuff = new List<int>();
 		for(int i=0;i<listFixBuff.Count;i++){
 			listBuff.Add(listFixBuff[i]);
 			listBuffcnt.Add(listFixBuffcnt[i]);
 		}
+		listFixBuff = new List<int>();
+		listFixBuffcnt = new List<int>();
 		//각성유물
 		for(int i=0;i<Singleton.Instance.savEquipRelic.Count;i++){
 			switch(Singleton.Instance.savEquipRelic[i]){
@@ -266,6 +267,10 @@ public class StateMonster : MonoBehaviour {
 		O.FF(transform.GetChild(6));
 		O.FF(gameObject);
 
+		if(Singleton.Instance.currStage != -1){
+			Singleton.Instance.mngBattle.CheckMonster();
+			yield break;
+		}
 		if(PlayerPrefs.GetInt("ChallengeStage") % 5 != 0){
 			switch ( Singleton.Instance.mngBattle.trnMonsters.childCount)
 			{
@@ -310,7 +315,7 @@ public class StateMonster : MonoBehaviour {
 							addtear = (int) (addtear*1.5f);
 							break;
 						case "Item" :
-							addtear = 150;
+							addluckeyitem = 150;
 							break;
 					}
 				}
@@ -404,6 +409,7 @@ public class StateMonster : MonoBehaviour {
 			case 1 :
 				AddDefence(baseDef + buffDef);
 				break;
+			case 2 :
 			case 3 :
 				StateCharacter.character.Damaged(baseAtk + buffAtk);
 				break;

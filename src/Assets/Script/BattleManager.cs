@@ -125,6 +125,7 @@ public class BattleManager : MonoBehaviour {
 			numStage=Random.Range(1,8)*5-1;
 		else 
 			numStage=Random.Range(1,8)*5;
+		isBoss=numStage%5==0;
 			
 		O.FF(objSelect.transform.GetChild(0));
 		O.FF(objSelect.transform.GetChild(1));
@@ -158,13 +159,15 @@ public class BattleManager : MonoBehaviour {
 			}
 			for(int a=1;a<4;a++){
 				for(int c=0;c<_normal;c++){
-					if((int)Singleton.Instance.dbStage[Random.Range(36,39)]["normal_"+a]!=-1){
-						listMonsters.Add((int)Singleton.Instance.dbStage[Random.Range(36,38)]["normal_"+a]);
+					int numRow=Random.Range(36,39);
+					if((int)Singleton.Instance.dbStage[numRow]["normal_"+a]!=-1){
+						listMonsters.Add((int)Singleton.Instance.dbStage[numRow]["normal_"+a]);
 					}
 				}
 				for(int c=0;c<_elite;c++){
-					if((int)Singleton.Instance.dbStage[Random.Range(36,39)]["elite_"+a]!=-1){
-						listMonsters.Add((int)Singleton.Instance.dbStage[Random.Range(36,38)]["elite_"+a]);
+					int numRow=Random.Range(36,39);
+					if((int)Singleton.Instance.dbStage[numRow]["elite_"+a]!=-1){
+						listMonsters.Add((int)Singleton.Instance.dbStage[numRow]["elite_"+a]);
 					}
 				}
 			}

@@ -130,7 +130,7 @@ public class StateCharacter : MonoBehaviour
         {
             currHP = maxHp;
         }
-        StartCoroutine("First");
+        Singleton.Instance.mngBattle.StartCoroutine(First());
     }
     IEnumerator First()
     {
@@ -173,7 +173,7 @@ public class StateCharacter : MonoBehaviour
                 Singleton.Instance.cntSkill[0]--;
                 break;
             case "1":
-                for (int i = 0; i < listBuff.Count; i++)
+                for (int i = listBuff.Count - 1; i >= 0; i--)
                 {
                     if ((string)Singleton.Instance.dbBuff[listBuff[i] - 100]["type"] == "debuff")
                     {
@@ -181,6 +181,7 @@ public class StateCharacter : MonoBehaviour
                         listBuffcnt.RemoveAt(i);
                     }
                 }
+                SetBuff();
                 Singleton.Instance.cntSkill[1]--;
                 break;
             case "2":
@@ -252,6 +253,7 @@ public class StateCharacter : MonoBehaviour
         isDespel = false;
         isDrawHP = false;
         CardCursor.cntburn = 1;
+        cntNextDraw = cntBaseDraw;
         perPos = 1;
         perDef = 1;
         cntAtk = 0;
@@ -528,8 +530,8 @@ public class StateCharacter : MonoBehaviour
     }
     IEnumerator DrawCard(int cnt)
     {
-        trnFrize.N();
         if (cantDraw) yield break;
+        trnFrize.N();
 
         yield return new WaitForSeconds(0.3f);
         yield return new WaitForEndOfFrame();
@@ -624,10 +626,10 @@ public class StateCharacter : MonoBehaviour
                         card.infoFigure.Add("$");
 
                     trnCards.GetChild(j).N();
+                    currCard.RemoveAt(0);
                     break;
                 }
             }
-            currCard.RemoveAt(0);
             SetCardCount();
             txtCurrCardCount.GetComponent<TweenScale>().ResetToBeginning();
             txtCurrCardCount.GetComponent<TweenScale>().PlayForward();
@@ -721,6 +723,8 @@ public class StateCharacter : MonoBehaviour
                     listBuffcnt.RemoveAt(i);
                 }
                 SetBuff();
+                isPiercDamage = false;
+                isburnDmg = false;
                 return;
             }
         }
@@ -1136,7 +1140,7 @@ public class StateCharacter : MonoBehaviour
                                 currCost++;
                                 SetCost();
                             }
-                            else if (!isFive)
+                            if (!isFive)
                             {
                                 isFive = true;
                                 cntUseCard++;
@@ -1207,6 +1211,7 @@ public class StateCharacter : MonoBehaviour
         int _atk = card._atk;
         int _fix = card._fix;
         int _def = card._def;
+        int _num = card.numCard;
         List<StateCard.Data> listSkill = new List<StateCard.Data>(card.listSkill);
         trnMonsters = Singleton.Instance.mngBattle.trnMonsters;
         StateMonster target = CardCursor.target;
@@ -1444,7 +1449,7 @@ public class StateCharacter : MonoBehaviour
                     break;
                 case "Draw":
                     yield return StartCoroutine(DrawCard(_fix));
-                    if (card.numCard % 51 == 39)
+                    if (_num % 51 == 39)
                         cantDraw = true;
 
                     break;
