@@ -517,7 +517,7 @@ public class Singleton : MonoBehaviour
         }
         for (int i = 0; i < savShopRelic.Count; i++)
         {
-            PlayerPrefs.SetInt("Shop" + i, savShopRelic[i]);
+            PlayerPrefs.SetInt("ShopRelic" + i, savShopRelic[i]);
         }
     }
     public void SaveDecksNCards()

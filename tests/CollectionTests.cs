@@ -212,6 +212,8 @@ public class CollectionTests : GameTest
         Click(mngDeck.trnDeckSlot.GetChild(1).gameObject);
         Assert.Equal("0/30", mngDeck.txtDeckCount.text);
         GameObject objNameEdit = mngDeck.transform.GetChild(8).gameObject;
+        Assert.False(objNameEdit.activeSelf);
+        Click(mngDeck.txtDeckName.gameObject);
         mngDeck.txtDeckName.text = "Fire";
         Click(objNameEdit);
         Assert.Equal("Fire", single.savDeckName[1]);
@@ -295,5 +297,7 @@ public class CollectionTests : GameTest
         Click(mngAngel.winUnlockJem.transform.GetChild(2).gameObject);
         Assert.True(single.savCountRelic[1]);
         Assert.Equal(0, single.cntJem);
+        Assert.Equal("1", mngAngel.trnAngelSlot.GetChild(0).GetChild(2).GetChild(0).name);
+        Assert.Equal("2", mngAngel.trnAngelSlot.GetChild(0).GetChild(2).GetChild(1).name);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -214,6 +215,15 @@ public class EconomyTests : GameTest
         Restart();
         Assert.Equal(9, TokenManager.cntToken);
         Assert.True(Scene.mngToken.txtTimer.gameObject.activeSelf);
+
+        mngToken = Scene.mngToken;
+        mngToken.timeRecharge = 6;
+        mngToken.gameObject.SendMessage("OnApplicationPause", true);
+        PlayerPrefs.SetString("LastTime", DateTime.Now.ToString());
+        PlayerPrefs.SetInt("TimeWait", 0);
+        Thread.Sleep(3300);
+        mngToken.gameObject.SendMessage("OnApplicationPause", false);
+        Assert.Equal(9, TokenManager.cntToken);
     }
 
     [Fact]
@@ -357,6 +367,31 @@ public class EconomyTests : GameTest
         Assert.Equal("Refund gem", Text(trnChoice.GetChild(0)));
         Click(trnChoice.GetChild(3).gameObject);
         Assert.Equal(100, single.cntJem);
+    }
+
+    [Fact]
+    public void RelicBoxFavoursTheHigherGrades()
+    {
+        Singleton single = Singleton.Instance;
+        PlayerPrefs.SetInt("Tutorial", 1);
+        O.N(Scene.mngShop.gameObject);
+        Click(Scene.mngShop.transform.GetChild(5).gameObject);
+        int cntHigh = 0;
+        int cntLow = 0;
+        for (int i = 0; i < 30; i++)
+        {
+            single.cntJem = 100;
+            Buy("Relic");
+            foreach (int numRelic in single.savShopRelic)
+            {
+                int grade = (int)single.dbRelics[numRelic]["Grade"];
+                cntHigh += grade >= 4 ? 1 : 0;
+                cntLow += grade <= 2 ? 1 : 0;
+            }
+            Click(Scene.mngShop.trnRelicsChoice.GetChild(0).GetChild(3).gameObject);
+            single.savRelics.Clear();
+        }
+        Assert.True(cntHigh > 2 * cntLow, cntHigh + " of grade 4 or 5, " + cntLow + " of grade 1 or 2");
     }
 
     [Fact]

@@ -118,6 +118,9 @@ public class InterfaceTests : GameTest
     public void LoadingBarAndNumberReachAHundredAndTheTimerStops()
     {
         Click(Scene.mngLoading.asdf);
+        while (Scene.mngLoading.asdf.activeSelf)
+            Host.Run(1f / 30f);
+        Assert.Equal("0", Scene.mngLoading.textScript.text);
         Host.Run(1f);
         Assert.Equal("100", Scene.mngLoading.textScript.text);
         Assert.Equal(1f, Scene.mngLoading.bar.fillAmount);

@@ -441,7 +441,7 @@ public static class Scene
         Button(Make("Confirm", mngDeck.winUlockDeckSlot.transform), mngDeck.UnlockDeckSlot);
         mngDeck.winOverCount = Make("OverCount", mngDeck.transform, false);
         mngDeck.txtDeckName = Add<UILabel>("DeckName", mngDeck.transform);
-        GameObject objNameEdit = Make("NameEdit", mngDeck.transform);
+        GameObject objNameEdit = Make("NameEdit", mngDeck.transform, false);
         Button(objNameEdit, mngDeck.OnDeckNameEdit);
         Switch(Button(mngDeck.txtDeckName.gameObject), objNameEdit, true);
         mngDeck.txtPage = Add<UILabel>("Page", mngDeck.transform);

@@ -126,13 +126,13 @@ public class TokenManager : MonoBehaviour {
 			if(cntToken < maxToken){
 				timeLast = Convert.ToDateTime(PlayerPrefs.GetString("LastTime"));
 				
-				cntToken += (int)(((DateTime.Now - timeLast).TotalSeconds + timeLate.TotalSeconds + PlayerPrefs.GetInt("TimeWait"))/timeRecharge);
+				cntToken += (int)(((DateTime.Now - timeLast).TotalSeconds + PlayerPrefs.GetInt("TimeWait"))/timeRecharge);
 				if(cntToken > maxToken)cntToken = maxToken;
 
 			}
 
 			if(cntToken < maxToken){
-				timeWait = (int)(((DateTime.Now - timeLast).TotalSeconds + timeLate.TotalSeconds + PlayerPrefs.GetInt("TimeWait"))%timeRecharge);
+				timeWait = (int)(((DateTime.Now - timeLast).TotalSeconds + PlayerPrefs.GetInt("TimeWait"))%timeRecharge);
 			}
 			SetToken();
 			StartCoroutine("CheckTime");

@@ -24,7 +24,7 @@ public class AdsManager : MonoBehaviour
     }
     void Initialize()
     {        
-        Advertisement.Initialize(android_game_id);
+        Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? ios_game_id : android_game_id);
     }
     public void ShowRewardedAd()
     {
@@ -36,7 +36,8 @@ public class AdsManager : MonoBehaviour
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show(rewarded_video_id, options);
         }
-        timeDelay = 3;
+        if (timeDelay < 3)
+            timeDelay = 3;
     }
 
     public void GetFreeJem()
@@ -58,7 +59,7 @@ public class AdsManager : MonoBehaviour
             PlayerPrefs.SetInt("Cool", timeDelay);
             trnDelay.GetChild(1).GetComponent<UILabel>().text = (timeDelay / 60) + ":" + (timeDelay % 60).ToString("00");
             yield return new WaitForSeconds(1);
-            if (timeDelay == 0 || timeDelay == -1)
+            if (timeDelay <= 0)
                 CheckDelay();
         }
     }

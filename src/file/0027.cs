@@ -80,7 +80,7 @@ public class AngelManager : MonoBehaviour
 			}		
 			if(Singleton.Instance.savCountRelic[i*2+1] == true)
 			{
-				trnAngelSlot.GetChild(i).GetChild(2).GetChild(0).name = "2";
+				trnAngelSlot.GetChild(i).GetChild(2).GetChild(1).name = "2";
 				if(Singleton.Instance.savEquipRelic[i*2+1] != -1)
 					trnAngelSlot.GetChild(i).GetChild(2).GetChild(1).GetComponent<UI2DSprite>().sprite2D = Singleton.Instance.imgRelics[Singleton.Instance.savEquipRelic[i*2+1]];
 				else

@@ -493,6 +493,7 @@ public class SetLanguage : MonoBehaviour {
         PlayerPrefs.SetInt("Language", 1);
         btnLanguage[0].color = new Color(1f, 1f, 1f, (110f / 255f) );
         btnLanguage[1].color = new Color(1f, 1f, 1f, (255f / 255f));
+        SetTitleImage();
         SetText();
 
     }
@@ -508,6 +509,7 @@ public class SetLanguage : MonoBehaviour {
         PlayerPrefs.SetInt("Language", 0);
         btnLanguage[0].color = new Color(1f, 1f, 1f, (255f / 255f)  );
         btnLanguage[1].color = new Color(1f, 1f, 1f, (110f / 255f));
+        SetTitleImage();
         SetText();
 
     }

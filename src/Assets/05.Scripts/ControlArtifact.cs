@@ -23,6 +23,7 @@ public class ControlArtifact : MonoBehaviour
             EquipRelics();
         }
         isOnSlot = false;
+        isOnCursor = false;
         O.FF(Singleton.Instance.mngAngel.objArtifactInfo);
         O.FF(Singleton.Instance.mngAngel.objCursor);
         GetComponent<UIDragScrollView>().enabled = true;

@@ -42,6 +42,7 @@ public class LoadingSceneManager : MonoBehaviour
 
             Debug.Log(timer);
             
+            IsLoadGame = false;
             StartCoroutine("StartUnLoad");
 
             Base.FF(asdf);

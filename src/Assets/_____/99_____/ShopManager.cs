@@ -317,9 +317,10 @@ public class ShopManager : MonoBehaviour
         }
 
         int cnt2 = 0;
-        while (cnt2 < GETRelics.Count)
+        while (true)
         {
             if (GETRelics.Count <= 3) { break; }
+            int cntRelics = GETRelics.Count;
             num = UnityEngine.Random.Range(0, 1000);
             switch ((int)Singleton.Instance.dbRelics[GETRelics[cnt]]["Grade"])
             {
@@ -355,7 +356,7 @@ public class ShopManager : MonoBehaviour
                     }
                     break;
             }
-            cnt++;
+            if (GETRelics.Count == cntRelics) { cnt++; }
             cnt2++;
             if (cnt >= GETRelics.Count)
             {
