@@ -99,8 +99,7 @@ public class BattleTests : GameTest
     public void ClearingAStageKeepsItsRewardsRaisesTheStageAndWinsAMemory()
     {
         Singleton single = Singleton.Instance;
-        EnterLobby();
-        single.savEquipRelic[0] = 35;
+        EquipRelics(35);
         StartBattle(1);
         int cntMonster = Monsters().Count;
         KillAll();
@@ -235,10 +234,7 @@ public class BattleTests : GameTest
     public void RelicsApplyTheirStartTurnAndUseCardEffects()
     {
         Singleton single = Singleton.Instance;
-        EnterLobby();
-        single.savEquipRelic[0] = 0;
-        single.savEquipRelic[1] = 17;
-        single.savEquipRelic[2] = 27;
+        EquipRelics(0, 17, 27);
         single.savDeck1 = Cards(0, 20);
         StartBattle(1);
         Assert.Equal(new List<int> { 100 }, Scene.neo.listBuff);
@@ -263,12 +259,8 @@ public class BattleTests : GameTest
     [Fact]
     public void UnbeatableSelfHitLeavesArmourGuardingAndEveryFifthCardGivesOneWill()
     {
-        Singleton single = Singleton.Instance;
-        EnterLobby();
-        single.savEquipRelic[0] = 39;
-        single.savEquipRelic[1] = 28;
-        single.savEquipRelic[2] = 12;
-        single.savDeck1 = Cards(18, 20);
+        EquipRelics(39, 28, 12);
+        Singleton.Instance.savDeck1 = Cards(18, 20);
         StartBattle(1);
         Assert.Equal(6, Hand().Count);
         Play(Hand()[0], Scene.neo);

@@ -43,12 +43,8 @@ public class CardTests : GameTest
     [Fact]
     public void CardDrawnIntoAFullHandStaysInTheDeck()
     {
-        Singleton single = Singleton.Instance;
-        EnterLobby();
-        single.savEquipRelic[0] = 12;
-        single.savEquipRelic[1] = 42;
-        single.savEquipRelic[2] = 20;
-        single.savDeck1 = Cards(27, 20);
+        EquipRelics(12, 42, 20);
+        Singleton.Instance.savDeck1 = Cards(27, 20);
         StartBattle(1);
         Assert.Equal(8, Hand().Count);
         for (int i = 0; i < 3; i++)

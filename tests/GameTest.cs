@@ -35,6 +35,13 @@ public abstract class GameTest
         Click(Scene.objTitle);
     }
 
+    protected static void EquipRelics(params int[] arrRelic)
+    {
+        EnterLobby();
+        for (int i = 0; i < arrRelic.Length; i++)
+            Singleton.Instance.savEquipRelic[i] = arrRelic[i];
+    }
+
     protected static string Text(Transform trn)
     {
         return trn.GetComponent<UILabel>().text;
