@@ -117,14 +117,14 @@ public class InterfaceTests : GameTest
     [Fact]
     public void LoadingBarAndNumberReachAHundredAndTheTimerStops()
     {
-        Click(Scene.mngLoading.asdf);
-        while (Scene.mngLoading.asdf.activeSelf)
+        Click(Scene.mngLoading.objLoading);
+        while (Scene.mngLoading.objLoading.activeSelf)
             Host.Run(1f / 30f);
         Assert.Equal("0", Scene.mngLoading.textScript.text);
         Host.Run(1f);
         Assert.Equal("100", Scene.mngLoading.textScript.text);
         Assert.Equal(1f, Scene.mngLoading.bar.fillAmount);
-        Assert.False(Scene.mngLoading.asdf.activeSelf);
+        Assert.False(Scene.mngLoading.objLoading.activeSelf);
         string time = Scene.mngLoading.time.text;
         Host.Run(1f);
         Assert.Equal(time, Scene.mngLoading.time.text);

@@ -9,7 +9,7 @@ public static class Program
     {
         Scene.Build();
         Host.Run(0.5f);
-        Scene.mngLoading.asdf.SendMessage("OnClick");
+        Scene.mngLoading.objLoading.SendMessage("OnClick");
         Host.Run(0.5f);
         Console.WriteLine("== " + Scene.mngLanguage.texts[2].text + " ==");
         Scene.objTitle.SendMessage("OnClick");

@@ -692,8 +692,8 @@ public static class Scene
         mngLoading.bar = Add<UI2DSprite>("Bar", mngLoading.transform);
         mngLoading.time = Add<UILabel>("Time", mngLoading.transform);
         mngLoading.textScript = Add<UILabel>("Percent", mngLoading.transform);
-        mngLoading.asdf = Make("LoadingScreen", mngLoading.transform);
-        Button(mngLoading.asdf, mngLoading.ASDFASDF);
+        mngLoading.objLoading = Make("LoadingScreen", mngLoading.transform);
+        Button(mngLoading.objLoading, mngLoading.ClickLoading);
     }
 
     static ButtonClick Menu(string name, GameObject window, params EventDelegate.Callback[] calls)

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 public class CardCursor : MonoBehaviour
@@ -20,8 +19,6 @@ public class CardCursor : MonoBehaviour
     public Transform trnLockOn;
 
     public static float cntburn;
-
-    public IEnumerator asdf;
 
     public void OnDisable()
     {

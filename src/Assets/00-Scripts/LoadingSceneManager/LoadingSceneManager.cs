@@ -9,7 +9,7 @@ public class LoadingSceneManager : MonoBehaviour
     public UILabel time;
     public UILabel textScript;
 
-    public GameObject asdf;
+    public GameObject objLoading;
     
     AsyncOperation async = null;
 
@@ -45,7 +45,7 @@ public class LoadingSceneManager : MonoBehaviour
             IsLoadGame = false;
             StartCoroutine("StartUnLoad");
 
-            Base.FF(asdf);
+            Base.FF(objLoading);
         }
     }
 
@@ -75,7 +75,7 @@ public class LoadingSceneManager : MonoBehaviour
         }
     }
 
-    public void ASDFASDF()
+    public void ClickLoading()
     {
         if (isDone == true) return;
 
