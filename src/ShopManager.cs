@@ -311,7 +311,7 @@ public class ShopManager : MonoBehaviour
         List<int> GETRelics = new List<int>();
         while (dbCnt.Count > 0)
         {
-            num = UnityEngine.Random.Range(0, dbCnt.Count);
+            num = Random.Range(0, dbCnt.Count);
             GETRelics.Add(dbCnt[num]);
             dbCnt.RemoveAt(num);
         }
@@ -321,7 +321,7 @@ public class ShopManager : MonoBehaviour
         {
             if (GETRelics.Count <= 3) { break; }
             int cntRelics = GETRelics.Count;
-            num = UnityEngine.Random.Range(0, 1000);
+            num = Random.Range(0, 1000);
             switch ((int)Singleton.Instance.dbRelics[GETRelics[cnt]]["Grade"])
             {
                 case 1:

@@ -101,12 +101,12 @@ public class StateMonster : MonoBehaviour {
 		for(int i=0;i<Singleton.Instance.savEquipRelic.Count;i++){
 			switch(Singleton.Instance.savEquipRelic[i]){
 				case 3 :
-					listBuff.Add(UnityEngine.Random.Range(104,106));
-					listBuffcnt.Add(UnityEngine.Random.Range(5,10));
+					listBuff.Add(Random.Range(104,106));
+					listBuffcnt.Add(Random.Range(5,10));
 					break;
 				case 29 :
-					listBuff.Add(UnityEngine.Random.Range(104,106));
-					listBuffcnt.Add(UnityEngine.Random.Range(1,5));
+					listBuff.Add(Random.Range(104,106));
+					listBuffcnt.Add(Random.Range(1,5));
 					break;
 			}
 		}

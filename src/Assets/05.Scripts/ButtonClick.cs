@@ -23,8 +23,8 @@ public class ButtonClick : MonoBehaviour
 
     public void OnClick()
     {
-        current = base.gameObject.name;
-        currentObj = base.gameObject;
+        current = gameObject.name;
+        currentObj = gameObject;
         if (Button_Check)
         {
             process();

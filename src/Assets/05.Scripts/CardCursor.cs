@@ -64,7 +64,7 @@ public class CardCursor : MonoBehaviour
                 O.N(objArrow1);
                 break;
         }
-        if (base.transform.GetChild(4).GetComponent<UI2DSprite>().enabled)
+        if (transform.GetChild(4).GetComponent<UI2DSprite>().enabled)
         {
             SoundManager.Instance.PlaySoundEffect(SoundManager.sfx.Fire1);
         }
@@ -140,13 +140,13 @@ public class CardCursor : MonoBehaviour
         {
             return;
         }
-        if (this.objCanUse.activeInHierarchy)
+        if (objCanUse.activeInHierarchy)
         {
-            if (base.transform.GetChild(4).GetComponent<UI2DSprite>().enabled)
+            if (transform.GetChild(4).GetComponent<UI2DSprite>().enabled)
             {
                 StateCharacter.character.isPiercDamage = true;
                 StateCharacter.isburnDmg = true;
-                StateCharacter.character.Damaged((int)(StateCharacter.character.dmgBurn * CardCursor.cntburn));
+                StateCharacter.character.Damaged((int)(StateCharacter.character.dmgBurn * cntburn));
                 StateCharacter.character.dmgBurn++;
             }
             StateCharacter.character.UseCard2(currCard);
@@ -165,11 +165,11 @@ public class CardCursor : MonoBehaviour
         }
         O.N(EffectManager.Instance.eftCost);
         EffectManager.Instance.eftThrow.GetComponent<UI2DSprite>().sprite2D = GetComponent<UI2DSprite>().sprite2D;
-        EffectManager.Instance.eftThrow.GetChild(0).GetComponent<UI2DSprite>().sprite2D = base.transform.GetChild(0).GetComponent<UI2DSprite>().sprite2D;
-        EffectManager.Instance.eftThrow.GetChild(1).GetComponent<UILabel>().text = base.transform.GetChild(1).GetComponent<UILabel>().text;
-        EffectManager.Instance.eftThrow.GetChild(2).GetComponent<UILabel>().text = base.transform.GetChild(2).GetComponent<UILabel>().text;
-        EffectManager.Instance.eftThrow.GetChild(3).GetComponent<UILabel>().text = base.transform.GetChild(3).GetComponent<UILabel>().text;
-        O.FF(CardCursor.trnCurrCard);
+        EffectManager.Instance.eftThrow.GetChild(0).GetComponent<UI2DSprite>().sprite2D = transform.GetChild(0).GetComponent<UI2DSprite>().sprite2D;
+        EffectManager.Instance.eftThrow.GetChild(1).GetComponent<UILabel>().text = transform.GetChild(1).GetComponent<UILabel>().text;
+        EffectManager.Instance.eftThrow.GetChild(2).GetComponent<UILabel>().text = transform.GetChild(2).GetComponent<UILabel>().text;
+        EffectManager.Instance.eftThrow.GetChild(3).GetComponent<UILabel>().text = transform.GetChild(3).GetComponent<UILabel>().text;
+        O.FF(trnCurrCard);
         if ((string)Singleton.Instance.dbCards[currCard.numCard]["property"] != "extinction")
         {
             EffectManager.Instance.ThrowCard();

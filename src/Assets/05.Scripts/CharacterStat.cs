@@ -10,7 +10,7 @@ public class CharacterStat : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = UnityEngine.Object.FindObjectOfType(typeof(CharacterStat)) as CharacterStat;
+                _instance = FindObjectOfType(typeof(CharacterStat)) as CharacterStat;
                 if (_instance == null)
                 {
                     Debug.LogError("There's no active StatusClass Object");

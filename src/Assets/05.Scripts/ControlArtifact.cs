@@ -11,7 +11,7 @@ public class ControlArtifact : MonoBehaviour
     {
         if (isPress)
         {
-            if (base.gameObject.name != "-1")
+            if (gameObject.name != "-1")
             {
                 StartCoroutine("ShowArtifactInfo");
             }
@@ -45,7 +45,7 @@ public class ControlArtifact : MonoBehaviour
     private IEnumerator ShowArtifactInfo()
     {
         yield return new WaitForSeconds(0.15f);
-        int num = System.Convert.ToInt32(base.gameObject.name);
+        int num = System.Convert.ToInt32(gameObject.name);
         ArtifactCursor._img = GetComponent<UI2DSprite>();
         ArtifactCursor._num = num;
         isOnCursor = true;
@@ -53,8 +53,8 @@ public class ControlArtifact : MonoBehaviour
         AngelManager.Instance.txtArtifactInfo.text = (string)Singleton.Instance.dbRelics[num][SetLanguage.infoLanguage];
         AngelManager.Instance.txtArtifactName.text = (string)Singleton.Instance.dbRelics[num][SetLanguage.nameLanguage];
         O.N(Singleton.Instance.mngAngel.objArtifactInfo);
-        Singleton.Instance.mngAngel.objCursor.transform.position = base.transform.position;
-        if (!base.transform.GetChild(0).gameObject.activeInHierarchy)
+        Singleton.Instance.mngAngel.objCursor.transform.position = transform.position;
+        if (!transform.GetChild(0).gameObject.activeInHierarchy)
         {
             O.N(Singleton.Instance.mngAngel.objCursor);
         }
@@ -63,9 +63,9 @@ public class ControlArtifact : MonoBehaviour
 
     private void ChangeCell()
     {
-        for (int i = 0; i < base.transform.childCount; i++)
+        for (int i = 0; i < transform.childCount; i++)
         {
-            O.FF(base.gameObject);
+            O.FF(gameObject);
             CreateNewCell();
         }
     }
@@ -84,7 +84,7 @@ public class ControlArtifact : MonoBehaviour
 
     private void CreateNewCell()
     {
-        base.transform.localPosition = new Vector2(0f, -480f);
-        O.N(base.gameObject);
+        transform.localPosition = new Vector2(0f, -480f);
+        O.N(gameObject);
     }
 }

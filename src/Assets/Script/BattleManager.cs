@@ -1074,7 +1074,7 @@ public class BattleManager : MonoBehaviour {
 	}
 
 	public void OnDisable(){
-		this.StopCoroutine("WaitDeadCheck");
+		StopCoroutine("WaitDeadCheck");
 	}
 
 	public void MovePosRelic(int cnt,int num){
