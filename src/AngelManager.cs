@@ -236,14 +236,14 @@ public class AngelManager : MonoBehaviour
 
     public void UnEquipRelics()
     {
-		int local = numAngel * 2 + ButtonClick.currentObj.transform.GetSiblingIndex();
-        if (Singleton.Instance.savCountRelic[local] == false)
+		int numRelicSlot = numAngel * 2 + ButtonClick.currentObj.transform.GetSiblingIndex();
+        if (Singleton.Instance.savCountRelic[numRelicSlot] == false)
         {
-            OnUnlockWindow(local);
+            OnUnlockWindow(numRelicSlot);
         }
         else
         {
-            Singleton.Instance.savEquipRelic[local] = -1;
+            Singleton.Instance.savEquipRelic[numRelicSlot] = -1;
             LoadAngels();
             SetAngelInfoSlot();
             LoadRelics();

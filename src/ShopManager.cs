@@ -296,69 +296,69 @@ public class ShopManager : MonoBehaviour
             Singleton.Instance.savShopRelic[i] = -2;
         }
         int cnt = 0;
-        List<int> dbCnt = new List<int>();
+        List<int> listRelicsLeft = new List<int>();
         for (int i = 0; i < Singleton.Instance.dbRelics.Count; i++)
         {
-            dbCnt.Add(i);
+            listRelicsLeft.Add(i);
         }
         // 가지고 있는 유물은 등장하지 않음
         for (int i = 0; i < Singleton.Instance.savRelics.Count; i++)
         {
-            dbCnt.Remove(Singleton.Instance.savRelics[i]);
+            listRelicsLeft.Remove(Singleton.Instance.savRelics[i]);
         }
 
         int num = 0;
-        List<int> GETRelics = new List<int>();
-        while (dbCnt.Count > 0)
+        List<int> listGetRelics = new List<int>();
+        while (listRelicsLeft.Count > 0)
         {
-            num = Random.Range(0, dbCnt.Count);
-            GETRelics.Add(dbCnt[num]);
-            dbCnt.RemoveAt(num);
+            num = Random.Range(0, listRelicsLeft.Count);
+            listGetRelics.Add(listRelicsLeft[num]);
+            listRelicsLeft.RemoveAt(num);
         }
 
         int cnt2 = 0;
         while (true)
         {
-            if (GETRelics.Count <= 3) { break; }
-            int cntRelics = GETRelics.Count;
+            if (listGetRelics.Count <= 3) { break; }
+            int cntRelics = listGetRelics.Count;
             num = Random.Range(0, 1000);
-            switch ((int)Singleton.Instance.dbRelics[GETRelics[cnt]]["Grade"])
+            switch ((int)Singleton.Instance.dbRelics[listGetRelics[cnt]]["Grade"])
             {
                 case 1:
                     if (num > 30)
                     {
-                        GETRelics.RemoveAt(cnt);
+                        listGetRelics.RemoveAt(cnt);
                     }
                     break;
 
                 case 2:
                     if (num > 75)
                     {
-                        GETRelics.RemoveAt(cnt);
+                        listGetRelics.RemoveAt(cnt);
                     }
                     break;
                 case 3:
                     if (num > 100)
                     {
-                        GETRelics.RemoveAt(cnt);
+                        listGetRelics.RemoveAt(cnt);
                     }
                     break;
                 case 4:
                     if (num > 175)
                     {
-                        GETRelics.RemoveAt(cnt);
+                        listGetRelics.RemoveAt(cnt);
                     }
                     break;
                 case 5:
                     if (num > 300)
                     {
-                        GETRelics.RemoveAt(cnt);
+                        listGetRelics.RemoveAt(cnt);
                     }
                     break;
             }
-            if (GETRelics.Count == cntRelics) { cnt++; }
+            if (listGetRelics.Count == cntRelics) { cnt++; }
             cnt2++;
-            if (cnt >= GETRelics.Count)
+            if (cnt >= listGetRelics.Count)
             {
                 cnt = 0;
             }
@@ -366,16 +366,16 @@ public class ShopManager : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            if (GETRelics.Count < 3)
+            if (listGetRelics.Count < 3)
             {
-                GETRelics.Add(-10);
+                listGetRelics.Add(-10);
             }
         }
 
         for (int i = 0; i < Singleton.Instance.savShopRelic.Count; i++)
         {
-            Singleton.Instance.savShopRelic[i] = GETRelics[i];
-            PlayerPrefs.SetInt("ShopRelic" + i, GETRelics[i]);
+            Singleton.Instance.savShopRelic[i] = listGetRelics[i];
+            PlayerPrefs.SetInt("ShopRelic" + i, listGetRelics[i]);
         }
 
     }

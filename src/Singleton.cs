@@ -142,51 +142,51 @@ public class Singleton : MonoBehaviour
 
     void RecoveryCard()
      {
-        List<int> cntListTemp = new List<int>();
+        List<int> listHaveCard = new List<int>();
         for(int i=0;i<savCards.Count;i++)
         {
             if (savCards[i])
             {
-                cntListTemp.Add(i);
+                listHaveCard.Add(i);
             }
         }
-        for (int i=0; i < cntListTemp.Count;i++)
+        for (int i=0; i < listHaveCard.Count;i++)
         {
             bool isInDeck = true;
-           if (savCountCards[cntListTemp[i]] == 0)
+           if (savCountCards[listHaveCard[i]] == 0)
             {
                 isInDeck = false;
                 for (int j = 0; j < savDeck1.Count; j++)
                 {
-                    if (savDeck1[j] == cntListTemp[i])
+                    if (savDeck1[j] == listHaveCard[i])
                     {
                         isInDeck = true;
                     }
                 }
                 for (int j = 0; j < savDeck2.Count; j++)
                 {
-                    if (savDeck2[j] == cntListTemp[i])
+                    if (savDeck2[j] == listHaveCard[i])
                     {
                         isInDeck = true;
                     }
                 }
                 for (int j = 0; j < savDeck3.Count; j++)
                 {
-                    if (savDeck3[j] == cntListTemp[i])
+                    if (savDeck3[j] == listHaveCard[i])
                     {
                         isInDeck = true;
                     }
                 }
                 for (int j = 0; j < savDeck4.Count; j++)
                 {
-                    if (savDeck4[j] == cntListTemp[i])
+                    if (savDeck4[j] == listHaveCard[i])
                     {
                         isInDeck = true;
                     }
                 }
                 for (int j = 0; j < savDeck5.Count; j++)
                 {
-                    if (savDeck5[j] == cntListTemp[i])
+                    if (savDeck5[j] == listHaveCard[i])
                     {
                         isInDeck = true;
                     }
@@ -194,7 +194,7 @@ public class Singleton : MonoBehaviour
             }
             if (!isInDeck)
             {
-                savCountCards[cntListTemp[i]]+=1;
+                savCountCards[listHaveCard[i]]+=1;
             } 
         }
     }

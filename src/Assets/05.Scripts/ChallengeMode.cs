@@ -174,18 +174,18 @@ public class ChallengeMode : MonoBehaviour
                     num++;
                 }
             }
-            int num2 = list[k];
-            trnDeckList.GetChild(k).name = num2.ToString();
+            int numCard = list[k];
+            trnDeckList.GetChild(k).name = numCard.ToString();
             trnDeckList.GetChild(k).GetChild(0).GetChild(0).GetComponent<UI2DSprite>()
-                .sprite2D = Singleton.Instance.imgCardBorders[9 + (int)Singleton.Instance.dbCards[num2]["attribute"] / 3];
+                .sprite2D = Singleton.Instance.imgCardBorders[9 + (int)Singleton.Instance.dbCards[numCard]["attribute"] / 3];
             trnDeckList.GetChild(k).GetChild(0).GetChild(1)
-                .GetComponent<UILabel>().text = (string)Singleton.Instance.dbCards[num2][SetLanguage.nameLanguage];
-            if ((int)Singleton.Instance.dbCards[num2]["cost"] == -1)
+                .GetComponent<UILabel>().text = (string)Singleton.Instance.dbCards[numCard][SetLanguage.nameLanguage];
+            if ((int)Singleton.Instance.dbCards[numCard]["cost"] == -1)
             {
                 trnDeckList.GetChild(k).GetChild(0).GetChild(2)
                     .GetComponent<UILabel>().text = "?";
             }
-            else if ((int)Singleton.Instance.dbCards[num2]["cost"] == -2)
+            else if ((int)Singleton.Instance.dbCards[numCard]["cost"] == -2)
             {
                 trnDeckList.GetChild(k).GetChild(0).GetChild(2)
                     .GetComponent<UILabel>().text = string.Empty;
@@ -193,23 +193,23 @@ public class ChallengeMode : MonoBehaviour
             else
             {
                 trnDeckList.GetChild(k).GetChild(0).GetChild(2)
-                    .GetComponent<UILabel>().text = ((int)Singleton.Instance.dbCards[num2]["cost"]).ToString();
+                    .GetComponent<UILabel>().text = ((int)Singleton.Instance.dbCards[numCard]["cost"]).ToString();
             }
             trnDeckList.GetChild(k).GetChild(0).GetChild(3)
                 .GetComponent<UILabel>().text = "x" + num;
             trnDeckList.GetChild(k).GetChild(0).GetChild(4).GetComponent<UI2DSprite>()
-                .sprite2D = Singleton.Instance.imgCardIcons[num2 % 51];
+                .sprite2D = Singleton.Instance.imgCardIcons[numCard % 51];
             trnDeckList.GetChild(k).GetChild(0).GetChild(2)
-                .GetComponent<UILabel>().effectColor = Singleton.Instance.cardColor[(int)Singleton.Instance.dbCards[num2]["attribute"] / 3];
+                .GetComponent<UILabel>().effectColor = Singleton.Instance.cardColor[(int)Singleton.Instance.dbCards[numCard]["attribute"] / 3];
             trnDeckList.GetChild(k).GetChild(0).GetChild(1)
-                .GetComponent<UILabel>().effectColor = Singleton.Instance.cardColor[(int)Singleton.Instance.dbCards[num2]["attribute"] / 3];
+                .GetComponent<UILabel>().effectColor = Singleton.Instance.cardColor[(int)Singleton.Instance.dbCards[numCard]["attribute"] / 3];
             O.FF(trnDeckList.GetChild(k).GetChild(0).GetChild(5).GetChild(0));
             O.FF(trnDeckList.GetChild(k).GetChild(0).GetChild(5).GetChild(1));
-            if (num2 / 51 == 1)
+            if (numCard / 51 == 1)
             {
                 O.N(trnDeckList.GetChild(k).GetChild(0).GetChild(5).GetChild(0));
             }
-            if (num2 / 51 == 2)
+            if (numCard / 51 == 2)
             {
                 O.N(trnDeckList.GetChild(k).GetChild(0).GetChild(5).GetChild(1));
             }
@@ -239,60 +239,60 @@ public class ChallengeMode : MonoBehaviour
 
     public void SetChoiceCard()
     {
-        List<int> destinationArray = haveCard;
+        List<int> listCard = haveCard;
         SoundManager.Instance.PlaySoundEffect(SoundManager.sfx.CardShurffle1);
         if (Random.Range(0, 1000) < 50)
         {
-            destinationArray = rareCard;
+            listCard = rareCard;
         }
         for (int i = 0; i < 3; i++)
         {
-            StateCard component = trnChioce.GetChild(i).GetComponent<StateCard>();
-            component.infoFigure = new List<string>();
-            component.numCard = destinationArray[Random.Range(0, destinationArray.Count)];
-            component.nameCard = (string)Singleton.Instance.dbCards[component.numCard][SetLanguage.nameLanguage];
-            component.infoCard = (string)Singleton.Instance.dbCards[component.numCard][SetLanguage.infoLanguage];
-            component.typeUse = (StateCard.UseTarget)(int)Singleton.Instance.dbCards[component.numCard]["target"];
-            component.numCardImg = (int)Singleton.Instance.dbCards[component.numCard]["attribute"] + component.numCard / 51;
-            component.listSkill = new List<StateCard.Data>();
+            StateCard card = trnChioce.GetChild(i).GetComponent<StateCard>();
+            card.infoFigure = new List<string>();
+            card.numCard = listCard[Random.Range(0, listCard.Count)];
+            card.nameCard = (string)Singleton.Instance.dbCards[card.numCard][SetLanguage.nameLanguage];
+            card.infoCard = (string)Singleton.Instance.dbCards[card.numCard][SetLanguage.infoLanguage];
+            card.typeUse = (StateCard.UseTarget)(int)Singleton.Instance.dbCards[card.numCard]["target"];
+            card.numCardImg = (int)Singleton.Instance.dbCards[card.numCard]["attribute"] + card.numCard / 51;
+            card.listSkill = new List<StateCard.Data>();
             StateCard.Data data = new StateCard.Data();
-            data.type = (string)Singleton.Instance.dbCards[component.numCard]["type1"];
-            data.typeSub = (string)Singleton.Instance.dbCards[component.numCard]["type_sub1"];
-            data.figure = (string)Singleton.Instance.dbCards[component.numCard]["figure1"];
-            if ((string)Singleton.Instance.dbCards[component.numCard]["figure1"] != string.Empty)
+            data.type = (string)Singleton.Instance.dbCards[card.numCard]["type1"];
+            data.typeSub = (string)Singleton.Instance.dbCards[card.numCard]["type_sub1"];
+            data.figure = (string)Singleton.Instance.dbCards[card.numCard]["figure1"];
+            if ((string)Singleton.Instance.dbCards[card.numCard]["figure1"] != string.Empty)
             {
-                component.infoFigure.Add("#");
+                card.infoFigure.Add("#");
             }
-            data.figureSub = (string)Singleton.Instance.dbCards[component.numCard]["figure_sub1"];
+            data.figureSub = (string)Singleton.Instance.dbCards[card.numCard]["figure_sub1"];
             switch (data.type)
             {
                 case "AtkSec":
                 case "SecPierc":
                 case "SecHp":
-                    component.infoFigure.Add("!");
+                    card.infoFigure.Add("!");
                     break;
             }
-            if ((string)Singleton.Instance.dbCards[component.numCard]["figure_sub1"] != string.Empty)
+            if ((string)Singleton.Instance.dbCards[card.numCard]["figure_sub1"] != string.Empty)
             {
-                component.infoFigure.Add("@");
+                card.infoFigure.Add("@");
             }
-            component.listSkill.Add(data);
-            if ((string)Singleton.Instance.dbCards[component.numCard]["type2"] != string.Empty)
+            card.listSkill.Add(data);
+            if ((string)Singleton.Instance.dbCards[card.numCard]["type2"] != string.Empty)
             {
-                component.infoFigure.Add("&");
+                card.infoFigure.Add("&");
                 data = new StateCard.Data();
-                data.type = (string)Singleton.Instance.dbCards[component.numCard]["type2"];
-                data.typeSub = (string)Singleton.Instance.dbCards[component.numCard]["type_sub2"];
-                data.figure = (string)Singleton.Instance.dbCards[component.numCard]["figure2"];
-                data.figureSub = (string)Singleton.Instance.dbCards[component.numCard]["figure_sub2"];
-                component.listSkill.Add(data);
+                data.type = (string)Singleton.Instance.dbCards[card.numCard]["type2"];
+                data.typeSub = (string)Singleton.Instance.dbCards[card.numCard]["type_sub2"];
+                data.figure = (string)Singleton.Instance.dbCards[card.numCard]["figure2"];
+                data.figureSub = (string)Singleton.Instance.dbCards[card.numCard]["figure_sub2"];
+                card.listSkill.Add(data);
             }
-            component.costCard = (int)Singleton.Instance.dbCards[component.numCard]["cost"];
-            if ((int)Singleton.Instance.dbCards[component.numCard]["cost"] == -1)
+            card.costCard = (int)Singleton.Instance.dbCards[card.numCard]["cost"];
+            if ((int)Singleton.Instance.dbCards[card.numCard]["cost"] == -1)
             {
-                component.infoFigure.Add("$");
+                card.infoFigure.Add("$");
             }
-            component.SetCard();
+            card.SetCard();
         }
         for (int j = 0; j < trnChioce.childCount; j++)
         {

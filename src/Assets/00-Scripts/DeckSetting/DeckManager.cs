@@ -188,54 +188,54 @@ public class DeckManager : MonoBehaviour
             {
                 val = _page[(numPage -1) * 8 + i];
                 
-                StateCard temp = trnCradList.GetChild(i).GetComponent<StateCard>();
-                temp.infoFigure = new List<string>();
+                StateCard card = trnCradList.GetChild(i).GetComponent<StateCard>();
+                card.infoFigure = new List<string>();
 
-                temp.numCard = val;
-                temp.nameCard = (string)Singleton.Instance.dbCards[temp.numCard][SetLanguage.nameLanguage];
-                temp.infoCard = (string)Singleton.Instance.dbCards[temp.numCard][SetLanguage.infoLanguage];
+                card.numCard = val;
+                card.nameCard = (string)Singleton.Instance.dbCards[card.numCard][SetLanguage.nameLanguage];
+                card.infoCard = (string)Singleton.Instance.dbCards[card.numCard][SetLanguage.infoLanguage];
 
-                temp.typeUse = (StateCard.UseTarget)(int)Singleton.Instance.dbCards[temp.numCard]["target"];
+                card.typeUse = (StateCard.UseTarget)(int)Singleton.Instance.dbCards[card.numCard]["target"];
 
-                temp.numCardImg = (int)Singleton.Instance.dbCards[temp.numCard]["attribute"] + temp.numCard/51;
+                card.numCardImg = (int)Singleton.Instance.dbCards[card.numCard]["attribute"] + card.numCard/51;
 
-                temp.listSkill = new List<StateCard.Data>();
-                StateCard.Data temData = new StateCard.Data();
-                temData.type = (string)Singleton.Instance.dbCards[temp.numCard]["type1"];
-                temData.typeSub = (string)Singleton.Instance.dbCards[temp.numCard]["type_sub1"];
-                temData.figure = (string)Singleton.Instance.dbCards[temp.numCard]["figure1"];
-                if ((string)Singleton.Instance.dbCards[temp.numCard]["figure1"] != string.Empty) temp.infoFigure.Add("#");
+                card.listSkill = new List<StateCard.Data>();
+                StateCard.Data data = new StateCard.Data();
+                data.type = (string)Singleton.Instance.dbCards[card.numCard]["type1"];
+                data.typeSub = (string)Singleton.Instance.dbCards[card.numCard]["type_sub1"];
+                data.figure = (string)Singleton.Instance.dbCards[card.numCard]["figure1"];
+                if ((string)Singleton.Instance.dbCards[card.numCard]["figure1"] != string.Empty) card.infoFigure.Add("#");
 
-                temData.figureSub = (string)Singleton.Instance.dbCards[temp.numCard]["figure_sub1"];
+                data.figureSub = (string)Singleton.Instance.dbCards[card.numCard]["figure_sub1"];
 
-                switch (temData.type)
+                switch (data.type)
                 {
                     case "AtkSec":
                     case "SecPierc":
                     case "SecHp":
-                        temp.infoFigure.Add("!");
+                        card.infoFigure.Add("!");
                         break;
                 }
 
-                if ((string)Singleton.Instance.dbCards[temp.numCard]["figure_sub1"] != string.Empty) temp.infoFigure.Add("@");
+                if ((string)Singleton.Instance.dbCards[card.numCard]["figure_sub1"] != string.Empty) card.infoFigure.Add("@");
 
-                temp.listSkill.Add(temData);
+                card.listSkill.Add(data);
 
-                if ((string)Singleton.Instance.dbCards[temp.numCard]["type2"] != string.Empty)
+                if ((string)Singleton.Instance.dbCards[card.numCard]["type2"] != string.Empty)
                 {
-                    temp.infoFigure.Add("&");
+                    card.infoFigure.Add("&");
 
-                    temData = new StateCard.Data();
-                    temData.type = (string)Singleton.Instance.dbCards[temp.numCard]["type2"];
-                    temData.typeSub = (string)Singleton.Instance.dbCards[temp.numCard]["type_sub2"];
-                    temData.figure = (string)Singleton.Instance.dbCards[temp.numCard]["figure2"];
-                    temData.figureSub = (string)Singleton.Instance.dbCards[temp.numCard]["figure_sub2"];
+                    data = new StateCard.Data();
+                    data.type = (string)Singleton.Instance.dbCards[card.numCard]["type2"];
+                    data.typeSub = (string)Singleton.Instance.dbCards[card.numCard]["type_sub2"];
+                    data.figure = (string)Singleton.Instance.dbCards[card.numCard]["figure2"];
+                    data.figureSub = (string)Singleton.Instance.dbCards[card.numCard]["figure_sub2"];
 
-                    temp.listSkill.Add(temData);
+                    card.listSkill.Add(data);
                 }
                 
-                temp.costCard = (int)Singleton.Instance.dbCards[temp.numCard]["cost"];
-                if ((int)Singleton.Instance.dbCards[temp.numCard]["cost"] == -1) temp.infoFigure.Add("$");
+                card.costCard = (int)Singleton.Instance.dbCards[card.numCard]["cost"];
+                if ((int)Singleton.Instance.dbCards[card.numCard]["cost"] == -1) card.infoFigure.Add("$");
 
                 trnCradList.GetChild(i).GetComponent<StateCard>().SetCard();
 

@@ -50,7 +50,7 @@ public class StateCharacter : MonoBehaviour
     public Transform eftSkill;
     public int dmgBurn;
 
-    int isUsed;
+    int cntSkillUse;
     bool usingSkill;
 
     //Relic Stat
@@ -119,7 +119,7 @@ public class StateCharacter : MonoBehaviour
         }
         isPiercDamage = false;
         cntNextDraw = cntBaseDraw;
-        isUsed = 1;
+        cntSkillUse = 1;
         SetSkill();
         LoadStat();
         if (PlayerPrefs.HasKey("ChallengeHP") && Singleton.Instance.currStage == -1)
@@ -147,7 +147,7 @@ public class StateCharacter : MonoBehaviour
     }
     void SetSkill()
     {
-        if(isUsed <1 || Singleton.Instance.numSelectSkill == -1)
+        if(cntSkillUse <1 || Singleton.Instance.numSelectSkill == -1)
         {
             trnSkill.FF();
             return;
@@ -193,7 +193,7 @@ public class StateCharacter : MonoBehaviour
         {
             PlayerPrefs.SetInt("Skill" + i, Singleton.Instance.cntSkill[i]);
         }
-        isUsed--;
+        cntSkillUse--;
         SetSkill();
     }
     public IEnumerator Reset()
@@ -360,7 +360,7 @@ public class StateCharacter : MonoBehaviour
                             yield return new WaitForSeconds(0.5f);
                             break;
                         case "Skill":
-                            isUsed++;
+                            cntSkillUse++;
                             yield return new WaitForSeconds(0.5f);
                             break;
                     }
@@ -1514,28 +1514,28 @@ public class StateCharacter : MonoBehaviour
                 case "ThrowRandom":
                     trnFrize.N();
                     yield return new WaitForSeconds(0.5f);
-                    List<int> _cntCard = new List<int>();
+                    List<int> _listHand = new List<int>();
 
                     for (int i2 = 0; i2 < trnCards.childCount; i2++)
                     {
                         if (trnCards.GetChild(i2).gameObject.activeInHierarchy
                             && i2 != card.transform.GetSiblingIndex())
                         {
-                            _cntCard.Add(i2);
+                            _listHand.Add(i2);
                         }
                     }
-                    if (_fix > _cntCard.Count)
-                        _fix = _cntCard.Count;
+                    if (_fix > _listHand.Count)
+                        _fix = _listHand.Count;
 
                     for (int i2 = 0; i2 < _fix; i2++)
                     {
-                        int _ran = Random.Range(0, _cntCard.Count);
-                        if (trnCards.GetChild(_cntCard[_ran]).GetComponent<StateCard>().isBurn)
-                            usedCard.Add(trnCards.GetChild(_cntCard[_ran]).GetComponent<StateCard>().numCard + 200);
+                        int _ran = Random.Range(0, _listHand.Count);
+                        if (trnCards.GetChild(_listHand[_ran]).GetComponent<StateCard>().isBurn)
+                            usedCard.Add(trnCards.GetChild(_listHand[_ran]).GetComponent<StateCard>().numCard + 200);
                         else
-                            usedCard.Add(trnCards.GetChild(_cntCard[_ran]).GetComponent<StateCard>().numCard);
-                        trnCards.GetChild(_cntCard[_ran]).FF();
-                        _cntCard.RemoveAt(_ran);
+                            usedCard.Add(trnCards.GetChild(_listHand[_ran]).GetComponent<StateCard>().numCard);
+                        trnCards.GetChild(_listHand[_ran]).FF();
+                        _listHand.RemoveAt(_ran);
                     }
 
                     SortCard();
