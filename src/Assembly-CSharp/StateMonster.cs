@@ -36,7 +36,7 @@ public class StateMonster : MonoBehaviour {
 
 	public void SetHP(){
 		txtHP.text = currHP + "/" + maxHP;
-		imgHP.fillAmount = (float)currHP / (float)maxHP;
+		imgHP.fillAmount = (float)currHP / maxHP;
 	}
 
 	void OnClick () {
@@ -53,7 +53,7 @@ public class StateMonster : MonoBehaviour {
 
 		trnBuff = transform.GetChild(3);
 
-		for(int i=0;i<5;i++){
+		for(int i=0;i<trnTextEffect.Length;i++){
 			trnTextEffect[i] = transform.GetChild(1).GetChild(i+2);
 		}
 	}
@@ -76,7 +76,7 @@ public class StateMonster : MonoBehaviour {
 	}
 	void ViewHP(){
 		txtHP.text = currHP + "/" + maxHP;
-		imgHP.fillAmount = (float)currHP / (float)maxHP;
+		imgHP.fillAmount = (float)currHP / maxHP;
 	}
 	void SetArmor(){
 		if(currArmor > 0){

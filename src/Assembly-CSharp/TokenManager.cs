@@ -19,7 +19,7 @@ public class TokenManager : MonoBehaviour {
 	public int timeRecharge; // 토큰 채우는 시간
 
 	void Start () {
-		cntToken = PlayerPrefs.GetInt("Token",10);
+		cntToken = PlayerPrefs.GetInt("Token",maxToken);
 		if(cntToken > maxToken) cntToken = maxToken;
 		CheckLastTIme();
 	}
@@ -42,7 +42,7 @@ public class TokenManager : MonoBehaviour {
 				return;
 			}
 			Singleton.Instance.cntJem -= (maxToken-cntToken)*5;
-			cntToken = 10;
+			cntToken = maxToken;
 			Singleton.Instance.SetState();
 			SetToken();
 			O.FF(trnWindow);

@@ -1259,10 +1259,10 @@ public class BattleManager : MonoBehaviour {
 				PlayerPrefs.SetInt("MaxStage",Singleton.Instance.maxStage);
 				switch(Singleton.Instance.currLanguage){
 					case Singleton.Language.English:
-						txtMemory.text="Get "+(string)Singleton.Instance.dbStage[numStage][SetLanguage.memoryLanguage];
+						txtMemory.text="Get "+Singleton.Instance.dbStage[numStage][SetLanguage.memoryLanguage];
 						break;
 					case Singleton.Language.Korean:
-						txtMemory.text=(string)Singleton.Instance.dbStage[numStage][SetLanguage.memoryLanguage]+" 획득";
+						txtMemory.text=Singleton.Instance.dbStage[numStage][SetLanguage.memoryLanguage]+" 획득";
 						break;
 				}
 				if(Singleton.Instance.currStage%5==0&&Singleton.Instance.currStage!=35){

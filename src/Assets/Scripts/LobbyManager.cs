@@ -132,7 +132,6 @@ public class LobbyManager : MonoBehaviour
 
     public void SetNeoTalk()
     {
-        int i = Singleton.Instance.maxStage + 5;
         Debug.Log(SetLanguage.scriptLanguage);
         txtTalk.text = (string)Singleton.Instance.dbScript[Random.Range(0, 41)][SetLanguage.scriptLanguage];
     }

@@ -137,7 +137,7 @@ public class QuestManager : MonoBehaviour
                     break;
                 case 4:
                     trnUnique.GetChild(i).GetChild(0).GetComponent<UILabel>().text = Singleton.Instance.savRelics.Count + " / " + PlayerPrefs.GetInt("Qunique2" + i, 10);
-                    trnUnique.GetChild(i).GetChild(1).GetComponent<UI2DSprite>().fillAmount = (float)Singleton.Instance.savRelics.Count / (float)PlayerPrefs.GetInt("Qunique2" + i, 10);
+                    trnUnique.GetChild(i).GetChild(1).GetComponent<UI2DSprite>().fillAmount = (float)Singleton.Instance.savRelics.Count / PlayerPrefs.GetInt("Qunique2" + i, 10);
                     O.FF(trnUnique.GetChild(i).GetChild(2));
                     if (Singleton.Instance.savRelics.Count >= PlayerPrefs.GetInt("Qunique2" + i, 10))
                     {
@@ -146,7 +146,7 @@ public class QuestManager : MonoBehaviour
                     break;
                 case 7:
                     trnUnique.GetChild(i).GetChild(0).GetComponent<UILabel>().text = cntCards + " / " + PlayerPrefs.GetInt("Qunique2" + i, 10);
-                    trnUnique.GetChild(i).GetChild(1).GetComponent<UI2DSprite>().fillAmount = (float)cntCards / (float)PlayerPrefs.GetInt("Qunique2" + i, 10);
+                    trnUnique.GetChild(i).GetChild(1).GetComponent<UI2DSprite>().fillAmount = (float)cntCards / PlayerPrefs.GetInt("Qunique2" + i, 10);
                     O.FF(trnUnique.GetChild(i).GetChild(2));
                     if (cntCards >= PlayerPrefs.GetInt("Qunique2" + i, 10))
                     {

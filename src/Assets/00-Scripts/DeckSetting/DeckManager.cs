@@ -141,13 +141,11 @@ public class DeckManager : MonoBehaviour
     {
         _page = new List<int>();
 
-        int num = 0;
         for (int i = 0; i < Singleton.Instance.savCards.Count; i++)
         {
             if (Singleton.Instance.savCards[i])
             {
                 _page.Add(i);
-                num++;
             }
         }
 

@@ -28,11 +28,7 @@ public class LoadingSceneManager : MonoBehaviour
 
             while (!async.isDone)
             {
-                float f = async.progress * 100.0f;
-
-                int num = Mathf.RoundToInt(f);
-
-                textScript.text = num.ToString();
+                textScript.text = Mathf.RoundToInt(async.progress * 100.0f).ToString();
                 bar.fillAmount = async.progress;
 
                 yield return true;
@@ -59,11 +55,7 @@ public class LoadingSceneManager : MonoBehaviour
 
             while (!async.isDone)
             {
-                float f = async.progress * 100.0f;
-
-                int num = Mathf.RoundToInt(f);
-
-                textScript.text = num.ToString();
+                textScript.text = Mathf.RoundToInt(async.progress * 100.0f).ToString();
                 bar.fillAmount = async.progress;
 
                 yield return true;

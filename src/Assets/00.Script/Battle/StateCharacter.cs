@@ -100,7 +100,7 @@ public class StateCharacter : MonoBehaviour
         txtHP = transform.GetChild(1).GetChild(0).GetComponent<UILabel>();
         txtArmor = transform.GetChild(2).GetComponent<UILabel>();
         trnBuff = transform.GetChild(3);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < trnTextEffect.Length; i++)
         {
             trnTextEffect[i] = transform.GetChild(1).GetChild(i + 2);
         }
